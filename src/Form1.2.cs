@@ -3,6 +3,7 @@ using System;
 using System.Net.Sockets;
 using System.Text;
 using System.Windows.Forms;
+using THSharing;
 
 namespace DALSAREX
 {

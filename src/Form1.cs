@@ -8,7 +8,6 @@ using System.Net.Sockets;
 using System.Text;
 using System.Threading;
 using System.Windows.Forms;
-using ExtendDataGridView;
 using DALSAREX;
 using HalconDotNet;
 using INIAPI;

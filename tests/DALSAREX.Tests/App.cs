@@ -1,0 +1,185 @@
+using System;
+using System.Collections.Generic;
+using System.IO;
+using System.Linq;
+using System.Net.Sockets;
+using System.Reflection;
+using System.Text;
+using System.Threading;
+using System.Windows.Forms;
+using DALSAREX;
+using Xunit;
+
+[assembly: CollectionBehavior(DisableTestParallelization = true)]
+[assembly: AssemblyFixture(typeof(DALSAREX.Tests.App))]
+
+namespace DALSAREX.Tests
+{
+    /// <summary>
+    /// The program as Program.Main starts it: one Form1 on its own UI thread for the whole run
+    /// (closing it ends the process). The Config folder of the build is put back afterwards.
+    /// </summary>
+    public sealed class App : IDisposable
+    {
+        public static App Current;
+        public readonly Form1 Form;
+        public readonly string Dir = AppDomain.CurrentDomain.BaseDirectory;
+        readonly string backup = Path.Combine(Path.GetTempPath(), "dalsarex-config-" + Guid.NewGuid());
+        public readonly List<string> Messages = new List<string>();
+
+        public App()
+        {
+            Current = this;
+            CopyDir(Path.Combine(Dir, "Config"), backup);
+            Form1 form = null;
+            var ui = new Thread(() =>
+            {
+                Application.EnableVisualStyles();
+                form = new Form1();
+                Application.Run(form);
+            });
+            ui.SetApartmentState(ApartmentState.STA);
+            ui.IsBackground = true;
+            ui.Start();
+            Wait(() => form != null && form.IsHandleCreated && form.Visible, 30000);
+            Form = form;
+            new Thread(CloseMessageBoxes) { IsBackground = true }.Start();
+        }
+
+        public void Dispose()
+        {
+            Directory.Delete(Path.Combine(Dir, "Config"), true);
+            CopyDir(backup, Path.Combine(Dir, "Config"));
+            Directory.Delete(backup, true);
+        }
+
+        static void CopyDir(string from, string to)
+        {
+            Directory.CreateDirectory(to);
+            foreach (string f in Directory.GetFiles(from))
+                File.Copy(f, Path.Combine(to, Path.GetFileName(f)), true);
+        }
+
+        /// <summary>Closes every MessageBox a job shows and keeps its text.</summary>
+        void CloseMessageBoxes()
+        {
+            while (true)
+            {
+                Thread.Sleep(50);
+                Form[] boxes;
+                try { boxes = Application.OpenForms.Cast<Form>().Where(f => f.GetType().Name == "MessageBoxForm" && f.Visible).ToArray(); }
+                catch (InvalidOperationException) { continue; }
+                foreach (Form box in boxes)
+                {
+                    string text = box.GetType().GetFields(BindingFlags.Instance | BindingFlags.NonPublic)
+                        .Where(f => f.FieldType == typeof(string)).Select(f => (string)f.GetValue(box))
+                        .FirstOrDefault(s => s != null && s != box.Text) ?? "";
+                    lock (Messages) Messages.Add(text);
+                    try { box.Invoke((Action)box.Close); } catch (Exception) { }
+                }
+            }
+        }
+
+        public static bool Wait(Func<bool> done, int ms = 10000)
+        {
+            var end = DateTime.Now.AddMilliseconds(ms);
+            while (DateTime.Now < end)
+            {
+                if (done()) return true;
+                Thread.Sleep(20);
+            }
+            return done();
+        }
+
+        /// <summary>Waits for a MessageBox with this text and takes it from the list.</summary>
+        public bool Message(string text, int ms = 10000)
+        {
+            return Wait(() => { lock (Messages) return Messages.Remove(text); }, ms);
+        }
+
+        public void ClearMessages() { lock (Messages) Messages.Clear(); }
+
+        public T Field<T>(string name)
+        {
+            return (T)typeof(Form1).GetField(name, BindingFlags.Instance | BindingFlags.NonPublic | BindingFlags.Public).GetValue(Form);
+        }
+
+        public void SetField(string name, object value)
+        {
+            typeof(Form1).GetField(name, BindingFlags.Instance | BindingFlags.NonPublic | BindingFlags.Public).SetValue(Form, value);
+        }
+
+        public T Ui<T>(Func<T> f) { return (T)Form.Invoke(f); }
+        public void Ui(Action a) { Form.Invoke(a); }
+
+        /// <summary>Raises the control's Click event on the UI thread as a user's click does, without waiting for the job.</summary>
+        public void Click(string control)
+        {
+            var c = Field<Control>(control);
+            Form.BeginInvoke((Action)(() => typeof(Control).GetMethod("OnClick", BindingFlags.Instance | BindingFlags.NonPublic).Invoke(c, new object[] { EventArgs.Empty })));
+        }
+
+        /// <summary>Clicks and waits until the UI thread has run the job.</summary>
+        public void ClickAndWait(string control)
+        {
+            Click(control);
+            Ui(() => { });
+        }
+
+        public string Config(string file) { return Path.Combine(Dir, "Config", file); }
+
+        public string Ini(string section, string key) { return INIAPI.IniAPI.INIGetStringValue(Config("SYSTEM.dat"), section, key, null); }
+
+        public int Port(int n) { return int.Parse(Ini("SYSTEM", "PORT" + n)); }
+    }
+
+    /// <summary>A robot or the PLC: a TCP client on one of the program's ports.</summary>
+    public sealed class Peer : IDisposable
+    {
+        readonly TcpClient client = new TcpClient();
+        readonly StringBuilder received = new StringBuilder();
+
+        public Peer(int port)
+        {
+            client.Connect("127.0.0.1", port);
+            new Thread(() =>
+            {
+                var buf = new byte[4096];
+                try
+                {
+                    int n;
+                    while ((n = client.GetStream().Read(buf, 0, buf.Length)) > 0)
+                        lock (received) received.Append(Encoding.UTF8.GetString(buf, 0, n));
+                }
+                catch (Exception) { }
+            }) { IsBackground = true }.Start();
+        }
+
+        public void Send(string s)
+        {
+            var b = Encoding.UTF8.GetBytes(s);
+            client.GetStream().Write(b, 0, b.Length);
+        }
+
+        /// <summary>Waits for the next line (ending in \r\n) and takes it.</summary>
+        public string Line(int ms = 20000)
+        {
+            string line = null;
+            App.Wait(() =>
+            {
+                lock (received)
+                {
+                    string s = received.ToString();
+                    int i = s.IndexOf("\r\n", StringComparison.Ordinal);
+                    if (i < 0) return false;
+                    line = s.Substring(0, i);
+                    received.Remove(0, i + 2);
+                    return true;
+                }
+            }, ms);
+            return line;
+        }
+
+        public void Dispose() { client.Close(); }
+    }
+}
