@@ -126,6 +126,21 @@ namespace DALSAREX.Tests
             Ui(() => { });
         }
 
+        /// <summary>Answers the open or save dialog that a job shows with this file.</summary>
+        public void FileDialog(string file)
+        {
+            Form dialog = null;
+            Assert.True(Wait(() => (dialog = Application.OpenForms.Cast<Form>().FirstOrDefault(f => f.Visible
+                && f.Controls.OfType<Button>().Any(b => b.Text == "Open" || b.Text == "Save"))) != null));
+            dialog.Invoke((Action)(() =>
+            {
+                dialog.Controls.OfType<ComboBox>().First(c => c.GetType() == typeof(ComboBox) && c.DropDownStyle == ComboBoxStyle.DropDown).Text = file;
+                dialog.Controls.OfType<Button>().First(b => b.Text == "Open" || b.Text == "Save").PerformClick();
+            }));
+            Assert.True(Wait(() => !dialog.Visible));
+            Ui(() => { });
+        }
+
         public string Config(string file) { return Path.Combine(Dir, "Config", file); }
 
         public string Ini(string section, string key) { return INIAPI.IniAPI.INIGetStringValue(Config("SYSTEM.dat"), section, key, null); }
