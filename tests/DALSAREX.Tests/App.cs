@@ -141,6 +141,33 @@ namespace DALSAREX.Tests
             Ui(() => { });
         }
 
+        /// <summary>Shows the image in the set-up window as a user does: 加载图像 and the file picked.</summary>
+        public void Show(Pic pic)
+        {
+            string file = pic.Save(Path.Combine(Path.GetTempPath(), "dalsarex-show.png"));
+            Ui(() => Field<HalconDotNet.HObject>("ho_SetImage").Dispose());
+            Click("LoadImage_Btn");
+            FileDialog(file);
+            Assert.True(Wait(() => Field<HalconDotNet.HObject>("ho_SetImage").CountObj() == 1));
+        }
+
+        /// <summary>Drags with the left button in the set-up window from one image point (row, column) to another, once a drawing waits for it.</summary>
+        public void Drag(double row1, double col1, double row2, double col2)
+        {
+            var w = Field<HalconDotNet.HWindowControl>("hWindowControl4");
+            Assert.True(Wait(() => (char)typeof(HalconDotNet.HWindowControl).GetField("drawKind", BindingFlags.Instance | BindingFlags.NonPublic).GetValue(w) != 0));
+            HalconDotNet.HTuple r1, c1, r2, c2;
+            HalconDotNet.HOperatorSet.GetPart(w.HalconID, out r1, out c1, out r2, out c2);
+            double pr1 = r1, pc1 = c1, pr2 = r2, pc2 = c2;
+            foreach (var ev in new[] { new object[] { "OnMouseDown", row1, col1 }, new object[] { "OnMouseMove", row2, col2 }, new object[] { "OnMouseUp", row2, col2 } })
+            {
+                int x = (int)Math.Round(((double)ev[2] + 0.5 - pc1) * w.ClientSize.Width / (pc2 - pc1 + 1));
+                int y = (int)Math.Round(((double)ev[1] + 0.5 - pr1) * w.ClientSize.Height / (pr2 - pr1 + 1));
+                w.BeginInvoke((Action)(() => typeof(Control).GetMethod((string)ev[0], BindingFlags.Instance | BindingFlags.NonPublic)
+                    .Invoke(w, new object[] { new MouseEventArgs(MouseButtons.Left, 1, x, y, 0) })));
+            }
+        }
+
         public string Config(string file) { return Path.Combine(Dir, "Config", file); }
 
         public string Ini(string section, string key) { return INIAPI.IniAPI.INIGetStringValue(Config("SYSTEM.dat"), section, key, null); }
