@@ -473,6 +473,7 @@ namespace DALSAREX
         /// <param name="log"></param>
         public void Log(string log)
         {
+            if (InvokeRequired) { BeginInvoke(new Action<string>(Log), log); return; } //Mono：工作线程中滚动文本框会卡死，转到界面线程
             try
             {
                 Log_txt.AppendText(DateTime.Now.ToString("yyy-MM-dd HH:mm:ss") + "  " + log + "\r\n");

@@ -249,7 +249,8 @@ namespace DALSAREX
                                 break;
                             case 2:
                                 MessageBox.Show("请选择标定相机！");
-                                return;
+                                AutoBD_Btn.Enabled = true;
+                                continue;
                             default:
                                 break;
                         }
@@ -371,7 +372,7 @@ namespace DALSAREX
                                 break;
                             case 2:
                                 MessageBox.Show("请选择标定相机！");
-                                return;
+                                continue;
                             default:
                                 break;
                         }

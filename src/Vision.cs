@@ -70,7 +70,29 @@ namespace DALSAREX
             HTuple hv_Color, HTuple hv_Row, HTuple hv_Column, HTuple hv_Angle, HTuple hv_ScaleR,
             HTuple hv_ScaleC, HTuple hv_Model)
         {
-            throw new HalconException("dev_display_shape_matching_results: not yet written");
+            // Local iconic variables 
+            HObject ho_ModelContours = null, ho_ContoursAffinTrans = null;
+
+            // Local control variables 
+            HTuple hv_NumMatches = null, hv_Index = null, hv_HomMat2D = null;
+
+            //This procedure displays the results of Shape-Based Matching.
+            //
+            hv_NumMatches = new HTuple(hv_Row.TupleLength());
+            if ((int)(new HTuple(hv_NumMatches.TupleGreater(0))) != 0)
+            {
+                HOperatorSet.GetShapeModelContours(out ho_ModelContours, hv_ModelID, 1);
+                HOperatorSet.SetColor(hv_WindowHandle, hv_Color);
+                for (hv_Index = 0; (int)hv_Index <= (int)(hv_NumMatches - 1); hv_Index = (int)hv_Index + 1)
+                {
+                    HOperatorSet.VectorAngleToRigid(0, 0, 0, hv_Row.TupleSelect(hv_Index), hv_Column.TupleSelect(hv_Index),
+                        hv_Angle.TupleSelect(hv_Angle.TupleLength() == 1 ? 0 : (int)hv_Index), out hv_HomMat2D);
+                    HOperatorSet.AffineTransContourXld(ho_ModelContours, out ho_ContoursAffinTrans, hv_HomMat2D);
+                    HOperatorSet.DispObj(ho_ContoursAffinTrans, hv_WindowHandle);
+                    ho_ContoursAffinTrans.Dispose();
+                }
+                ho_ModelContours.Dispose();
+            }
         }
         #endregion
     }

@@ -31,6 +31,23 @@ namespace DALSAREX.Tests
             return Paint((r, c) => (r - row) * (r - row) + (c - col) * (c - col) <= radius * radius, g);
         }
 
+        /// <summary>A "T" mark (bar 40 x 10, stem 25 long) centred at (row, col), turned counter-clockwise by theta.</summary>
+        public Pic Mark(double row, double col, double theta, byte g)
+        {
+            double cos = Math.Cos(theta), sin = Math.Sin(theta);
+            return Paint((r, c) =>
+            {
+                double u = cos * (r - row) + sin * (c - col), v = -sin * (r - row) + cos * (c - col);
+                return (Math.Abs(u) <= 5 && Math.Abs(v) <= 20) || (u >= 0 && u <= 25 && Math.Abs(v) <= 5);
+            }, g);
+        }
+
+        /// <summary>Where a point offset (dr, dc) from a mark lies when the mark is turned by theta.</summary>
+        public static double[] Turn(double dr, double dc, double theta)
+        {
+            return new[] { Math.Cos(theta) * dr - Math.Sin(theta) * dc, Math.Sin(theta) * dr + Math.Cos(theta) * dc };
+        }
+
         public Pic Rect(int r1, int c1, int r2, int c2, byte g) { return Paint((r, c) => r >= r1 && r <= r2 && c >= c1 && c <= c2, g); }
 
         public string Save(string file)

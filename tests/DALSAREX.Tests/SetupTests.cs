@@ -96,9 +96,9 @@ namespace DALSAREX.Tests
             MethodInfo fit = typeof(Form1).GetMethod("pts_to_best_circle");
             object[] args = { null, new HTuple(rows), new HTuple(cols), new HTuple(20), new HTuple("circle"), null, null, null };
             fit.Invoke(app.Form, args);
-            Assert.Equal(200, (double)(HTuple)args[5], 0);
-            Assert.Equal(150, (double)(HTuple)args[6], 0);
-            Assert.Equal(40, (double)(HTuple)args[7], 0);
+            Assert.Equal(200, (double)(HTuple)args[5], 0.5);
+            Assert.Equal(150, (double)(HTuple)args[6], 0.5);
+            Assert.Equal(40, (double)(HTuple)args[7], 0.5);
             Assert.Equal(1, ((HObject)args[0]).CountObj());
 
             args = new object[] { null, new HTuple(rows.Take(19).ToArray()), new HTuple(cols.Take(19).ToArray()), new HTuple(20), new HTuple("circle"), null, null, null };
