@@ -1,4 +1,5 @@
 using System;
+using System.Linq;
 using System.Windows.Forms;
 
 namespace DALSAREX
@@ -28,6 +29,21 @@ namespace DALSAREX
             if (method is EventHandler && args != null && args.Length == 1)
                 args = new object[] { args[0], EventArgs.Empty };
             return base.BeginInvoke(method, args);
+        }
+
+        /// <summary>
+        /// Form1的工作线程（标定、检测、发送）直接弹出消息框：Mono下工作线程的消息框会抢走界面线程的X事件而卡死，
+        /// 此处把 MessageBox.Show 转到界面线程执行（工作线程照旧等待关闭）
+        /// </summary>
+        private static class MessageBox
+        {
+            public static DialogResult Show(string text)
+            {
+                Form1 form = Application.OpenForms.OfType<Form1>().FirstOrDefault();
+                if (form == null || !form.InvokeRequired)
+                    return System.Windows.Forms.MessageBox.Show(text);
+                return (DialogResult)form.Invoke(new Func<DialogResult>(() => System.Windows.Forms.MessageBox.Show(text)));
+            }
         }
     }
 }

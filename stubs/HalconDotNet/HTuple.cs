@@ -111,6 +111,8 @@ namespace HalconDotNet
         public HTuple TupleAdd(HTuple t) { return this + t; }
         public HTuple TupleRad() { return Map(x => x * Math.PI / 180); }
         public HTuple TupleDeg() { return Map(x => x * 180 / Math.PI); }
+        public HTuple TupleSin() { return Map(Math.Sin); }
+        public HTuple TupleCos() { return Map(Math.Cos); }
         public HTuple TupleAbs() { return new HTuple(E.Select((o, i) => o is long ? (object)Math.Abs((long)o) : Math.Abs(D(i))).ToArray()); }
         public HTuple TupleGreater(HTuple t) { return Bool(Compare(t) > 0); }
         public HTuple TupleLess(HTuple t) { return Bool(Compare(t) < 0); }
