@@ -18,17 +18,17 @@ namespace DALSAREX.Tests
 
         public Pic(int w, int h, byte fill) { W = w; H = h; P = Enumerable.Repeat(fill, w * h).ToArray(); }
 
-        public Pic Paint(Func<double, double, bool> inside, byte g)
+        public Pic Paint(Func<double, double, bool> inside, byte g, double r0 = 0, double r1 = 1e9, double c0 = 0, double c1 = 1e9)
         {
-            for (int r = 0; r < H; r++)
-                for (int c = 0; c < W; c++)
+            for (int r = Math.Max(0, (int)r0); r < Math.Min(H, r1 + 1); r++)
+                for (int c = Math.Max(0, (int)c0); c < Math.Min(W, c1 + 1); c++)
                     if (inside(r, c)) P[r * W + c] = g;
             return this;
         }
 
         public Pic Disc(double row, double col, double radius, byte g)
         {
-            return Paint((r, c) => (r - row) * (r - row) + (c - col) * (c - col) <= radius * radius, g);
+            return Paint((r, c) => (r - row) * (r - row) + (c - col) * (c - col) <= radius * radius, g, row - radius, row + radius, col - radius, col + radius);
         }
 
         /// <summary>A "T" mark (bar 40 x 10, stem 25 long) centred at (row, col), turned counter-clockwise by theta.</summary>
@@ -48,7 +48,7 @@ namespace DALSAREX.Tests
             return new[] { Math.Cos(theta) * dr - Math.Sin(theta) * dc, Math.Sin(theta) * dr + Math.Cos(theta) * dc };
         }
 
-        public Pic Rect(int r1, int c1, int r2, int c2, byte g) { return Paint((r, c) => r >= r1 && r <= r2 && c >= c1 && c <= c2, g); }
+        public Pic Rect(int r1, int c1, int r2, int c2, byte g) { return Paint((r, c) => true, g, r1, r2, c1, c2); }
 
         public string Save(string file)
         {
