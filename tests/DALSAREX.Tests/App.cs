@@ -26,6 +26,8 @@ namespace DALSAREX.Tests
         public readonly string Dir = AppDomain.CurrentDomain.BaseDirectory;
         readonly string backup = Path.Combine(Path.GetTempPath(), "dalsarex-config-" + Guid.NewGuid());
         public readonly List<string> Messages = new List<string>();
+        /// <summary>The texts of the setting fields right after the start.</summary>
+        public readonly Dictionary<string, string> StartTexts = new Dictionary<string, string>();
 
         public App()
         {
@@ -43,6 +45,9 @@ namespace DALSAREX.Tests
             ui.Start();
             Wait(() => form != null && form.IsHandleCreated && form.Visible, 30000);
             Form = form;
+            Wait(() => Field<bool>("m_bAutoInspect3"), 30000);
+            foreach (string box in new[] { "ExpTime_Txt", "StandardX_Txt", "StandardY_Txt", "StandardU_Txt", "PrecisionXY_Txt", "PrecisionU_Txt", "GPMinGray_Txt" })
+                StartTexts[box] = Ui(() => Field<TextBox>(box).Text);
             new Thread(CloseMessageBoxes) { IsBackground = true }.Start();
         }
 
@@ -171,6 +176,9 @@ namespace DALSAREX.Tests
         public string Config(string file) { return Path.Combine(Dir, "Config", file); }
 
         public string Ini(string section, string key) { return INIAPI.IniAPI.INIGetStringValue(Config("SYSTEM.dat"), section, key, null); }
+
+        /// <summary>A value of SYSTEM.dat as it was at the start.</summary>
+        public string StartIni(string section, string key) { return INIAPI.IniAPI.INIGetStringValue(Path.Combine(backup, "SYSTEM.dat"), section, key, null); }
 
         public int Port(int n) { return int.Parse(Ini("SYSTEM", "PORT" + n)); }
     }

@@ -11,10 +11,10 @@ namespace DALSAREX.Tests
         [Fact]
         public void J1_StartShowsTheSettingsOfSystemDatAndListensOnTheThreePorts()
         {
-            Assert.Equal(app.Ini("Camera", "ExposureTime3"), app.Field<int>("ExposureTime3").ToString());
-            foreach (var pair in new[] { new[] { "StandardX_Txt", "StandardX" }, new[] { "PrecisionXY_Txt", "PrecisionXY" }, new[] { "PrecisionU_Txt", "PrecisionU" } })
-                Assert.Equal(app.Ini("AOIParam", pair[1]), app.Ui(() => app.Field<TextBox>(pair[0]).Text));
-            Assert.Equal(app.Ini("GPParam", "MinGray"), app.Ui(() => app.Field<TextBox>("GPMinGray_Txt").Text));
+            Assert.Equal(app.StartIni("Camera", "ExposureTime1"), app.StartTexts["ExpTime_Txt"]);
+            foreach (string key in new[] { "StandardX", "StandardY", "StandardU", "PrecisionXY", "PrecisionU" })
+                Assert.Equal(app.StartIni("AOIParam", key), app.StartTexts[key + "_Txt"]);
+            Assert.Equal(app.StartIni("GPParam", "MinGray"), app.StartTexts["GPMinGray_Txt"]);
             for (int n = 1; n <= 3; n++)
                 using (new Peer(app.Port(n))) { }
         }
