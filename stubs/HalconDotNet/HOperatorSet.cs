@@ -130,7 +130,5 @@ namespace HalconDotNet
                     m[(run[0] - box[0] + 1) * w + c - box[1] + 1] = true;
             return m;
         }
-
-        static HalconException NotYet(string op) { return new HalconException(op + ": not yet in the HALCON stand-in"); }
     }
 }
