@@ -173,6 +173,17 @@ namespace DALSAREX.Tests
             }
         }
 
+        /// <summary>创建模板 with the film camera on the image: a circle dragged from (row, col) out to radius.</summary>
+        public void CreateModel(Pic pic, double row, double col, double radius)
+        {
+            Cameras.Choose(0);
+            Show(pic);
+            object before = Field<HalconDotNet.HTuple>("hv_ModelID");
+            Click("CreatMode_Btn");
+            Drag(row, col, row, col + radius);
+            Assert.True(Wait(() => Field<HalconDotNet.HTuple>("hv_ModelID") != before && Ui(() => Field<Button>("CreatMode_Btn").Enabled)));
+        }
+
         public string Config(string file) { return Path.Combine(Dir, "Config", file); }
 
         public string Ini(string section, string key) { return INIAPI.IniAPI.INIGetStringValue(Config("SYSTEM.dat"), section, key, null); }

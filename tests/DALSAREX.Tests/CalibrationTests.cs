@@ -14,12 +14,7 @@ namespace DALSAREX.Tests
         /// <summary>创建模板 on a mark at (150, 160) of a 400 x 320 image: a circle dragged round it. Returns the model's origin.</summary>
         double[] CreateModel()
         {
-            Cameras.Choose(0);
-            app.Show(new Pic(400, 320, 40).Mark(150, 160, 0, 220));
-            object before = app.Field<HTuple>("hv_ModelID");
-            app.Click("CreatMode_Btn");
-            app.Drag(150, 160, 150, 200);
-            Assert.True(App.Wait(() => app.Field<HTuple>("hv_ModelID") != before && app.Ui(() => app.Field<Button>("CreatMode_Btn").Enabled)));
+            app.CreateModel(new Pic(400, 320, 40).Mark(150, 160, 0, 220), 150, 160, 40);
             HTuple area, row, col;
             HOperatorSet.AreaCenter(app.Field<HObject>("ho_ModelRegion"), out area, out row, out col);
             return new double[] { row, col };

@@ -23,12 +23,7 @@ namespace DALSAREX.Tests
         /// <summary>The film set-up as a user does it: model, test region, spoke tool, model parameters.</summary>
         void FilmSetUp()
         {
-            Cameras.Choose(0);
-            app.Show(Film(0, 0));
-            object before = app.Field<HTuple>("hv_ModelID");
-            app.Click("CreatMode_Btn");
-            app.Drag(200, 200, 200, 245);
-            Assert.True(App.Wait(() => app.Field<HTuple>("hv_ModelID") != before && app.Ui(() => app.Field<Button>("CreatMode_Btn").Enabled)));
+            app.CreateModel(Film(0, 0), 200, 200, 45);
             app.ClickAndWait("SaveMode_Btn");
             File.Delete(app.Config("TMTestRegion.reg"));
             app.Click("TMTestRegion_btn");
