@@ -435,6 +435,8 @@ namespace DALSAREX
                                 20, 20, "red", "false");
 
                         }
+                        ho_ShapeMdContour.Dispose();
+                        ho_ContoursAffineTrans.Dispose();
 
 
                     }
@@ -514,7 +516,7 @@ namespace DALSAREX
         {
             string SPNLOT = arg.ToString();
             string[] s;
-            s = SPNLOT.Split(',');
+            s = SPNLOT.Split(new[] { ',' }, 2);
 
             switch (s[0])
             {
@@ -539,7 +541,7 @@ namespace DALSAREX
         /// </summary>
         public void GrabOne()
         {
-            if (Camera_Cmb.Text == null)
+            if (string.IsNullOrEmpty(Camera_Cmb.Text))
             {
                 MessageBox.Show("请选择相机！");
 
@@ -591,7 +593,7 @@ namespace DALSAREX
                 }
                 catch
                 {
-
+                    Log("图像采集失败！");
 
                 }
 

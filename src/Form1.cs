@@ -41,7 +41,8 @@ namespace DALSAREX
         Thread AOIInspectThread;
         bool m_xuanzhuanzhongxin = false;
         bool m_zidongbiaoding = false;
-        bool mes_Movedone = false;
+        volatile bool mes_Movedone = false;
+        const int MoveTimeout = 30000;  //等待机械手到位（OK）的超时(ms)
         string camerapos;
         HTuple Row, Col, Angle;
         int CAMIndex = 0;
@@ -66,6 +67,7 @@ namespace DALSAREX
         string str1 = "";
         string str2 = "";
         string str3 = "";
+        readonly object m_SendLock = new object();
         private bool m_bAutoInspect1 = false;
         private bool m_bAutoInspect2 = false;
         private bool m_bAutoInspect3 = false;
@@ -235,7 +237,7 @@ namespace DALSAREX
                 {
                     try
                     {
-                        AutoBD_Btn.Enabled = false;
+                        BeginInvoke(new Action(() => AutoBD_Btn.Enabled = false));
                         m_zidongbiaoding = false;
                         string cmd = "";
                         string CMDMove = "";
@@ -249,14 +251,16 @@ namespace DALSAREX
                                 break;
                             case 2:
                                 MessageBox.Show("请选择标定相机！");
-                                AutoBD_Btn.Enabled = true;
+                                BeginInvoke(new Action(() => AutoBD_Btn.Enabled = true));
                                 continue;
                             default:
                                 break;
                         }
                         ycSenddata("CAL" + "\r\n", CAMIndex);
+                        DateTime moveEnd = DateTime.Now.AddMilliseconds(MoveTimeout);
                         while (mes_Movedone == false)
                         {
+                            if (DateTime.Now > moveEnd) throw new TimeoutException("等待机械手到位超时");
                             Thread.Sleep(10);
                         }
                         mes_Movedone = false;
@@ -268,8 +272,10 @@ namespace DALSAREX
                             cmd = INIAPI.IniAPI.INIGetStringValue(Application.StartupPath + "\\Config\\SYSTEM.dat", "POS", "POS" + i + "_Robot", null) + ";0" + "\r\n";
                             ycSenddata(cmd, CAMIndex);
                             BeginInvoke(new EventHandler(mainUpdateUI_Display), "标定步骤" + "," + "移动到标定位" + i);
+                            moveEnd = DateTime.Now.AddMilliseconds(MoveTimeout);
                             while (mes_Movedone == false)
                             {
+                                if (DateTime.Now > moveEnd) throw new TimeoutException("等待机械手到位超时");
                                 Thread.Sleep(10);
                             }
                             mes_Movedone = false;
@@ -317,13 +323,13 @@ namespace DALSAREX
                         HOperatorSet.WriteTuple(hv_TEST1, str1);
                         BeginInvoke(new EventHandler(mainUpdateUI_Display), "标定步骤" + "," + "相机" + CAMIndex + "标定成功");
                         MessageBox.Show("相机" + CAMIndex + "标定成功");
-                        AutoBD_Btn.Enabled = true;
+                        BeginInvoke(new Action(() => AutoBD_Btn.Enabled = true));
                     }
                     catch
                     {
                         BeginInvoke(new EventHandler(mainUpdateUI_Display), "标定步骤" + "," + "相机" + CAMIndex + "标定失败");
                         MessageBox.Show("相机" + CAMIndex + "标定失败");
-                        AutoBD_Btn.Enabled = true;
+                        BeginInvoke(new Action(() => AutoBD_Btn.Enabled = true));
                     }
 
                 }
@@ -333,6 +339,7 @@ namespace DALSAREX
         #region Datagridview
         void DataView_insert(int Row, int Col, object obj)
         {
+            if (InvokeRequired) { Invoke(new Action<int, int, object>(DataView_insert), Row, Col, obj); return; } //标定线程中调用，转到界面线程
             dataGridView1.Rows[Row].Cells[Col].Value = obj;
         }
         #endregion
@@ -377,8 +384,10 @@ namespace DALSAREX
                                 break;
                         }
                         ycSenddata("CAL" + "\r\n", CAMIndex);
+                        DateTime moveEnd = DateTime.Now.AddMilliseconds(MoveTimeout);
                         while (mes_Movedone == false)
                         {
+                            if (DateTime.Now > moveEnd) throw new TimeoutException("等待机械手到位超时");
                             Thread.Sleep(10);
                         }
                         mes_Movedone = false;
@@ -387,8 +396,10 @@ namespace DALSAREX
                             cmd = "CMD;0;0;" + ((i + 1) * 30) + "\r\n";
                             ycSenddata(cmd, CAMIndex);
                             BeginInvoke(new EventHandler(mainUpdateUI_Display), "标定步骤" + "," + "移动到标定旋转中心点位" + i);
+                            moveEnd = DateTime.Now.AddMilliseconds(MoveTimeout);
                             while (mes_Movedone == false)
                             {
+                                if (DateTime.Now > moveEnd) throw new TimeoutException("等待机械手到位超时");
                                 Thread.Sleep(10);
                             }
                             mes_Movedone = false;
@@ -401,6 +412,7 @@ namespace DALSAREX
                             poss2[i] = (double)cols;
                         }
                         ho_TempEmptyRegion.Dispose();
+                        ho_CenterConst.Dispose();
                         BeginInvoke(new EventHandler(mainUpdateUI_Display), "标定步骤" + "," + "开始计算旋转中心");
                         pts_to_best_circle(out ho_CenterConst, poss1, poss2, 6, "circle",
                           out hv_CenterY, out hv_CenterX, out hv_Length1);
@@ -524,6 +536,7 @@ namespace DALSAREX
 
         private void ycSenddata(string datas, int i)
         {
+            lock (m_SendLock)   //检测线程与标定线程可能同时发送
             try
             {
                 if (i == 0)

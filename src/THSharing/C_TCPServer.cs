@@ -74,10 +74,11 @@ namespace THSharing
 
         private void ReceiveData(TcpClient client)
         {
-            string ipport = client.Client.RemoteEndPoint.ToString();
+            string ipport = "";
             byte[] buffer = new byte[4096];
             try
             {
+                ipport = client.Client.RemoteEndPoint.ToString();   //客户端可能已被StopListen关闭或已断开
                 NetworkStream stream = client.GetStream();
                 int length;
                 while ((length = stream.Read(buffer, 0, buffer.Length)) > 0)

@@ -114,6 +114,24 @@ namespace DALSAREX.Tests
             typeof(Form1).GetField(name, BindingFlags.Instance | BindingFlags.NonPublic | BindingFlags.Public).SetValue(Form, value);
         }
 
+        /// <summary>Watches the controls; the result tells whether a job has changed one of them off the UI thread.</summary>
+        public Func<bool> ChangedOffUi(params string[] controls)
+        {
+            bool off = false;
+            foreach (string name in controls)
+            {
+                var c = Field<Control>(name);
+                EventHandler seen = (s, e) => off |= c.InvokeRequired;
+                Ui(() =>
+                {
+                    c.TextChanged += seen;
+                    c.EnabledChanged += seen;
+                    if (c is DataGridView grid) grid.CellValueChanged += (s, e) => off |= grid.InvokeRequired;
+                });
+            }
+            return () => off;
+        }
+
         public T Ui<T>(Func<T> f) { return (T)Form.Invoke(f); }
         public void Ui(Action a) { Form.Invoke(a); }
 

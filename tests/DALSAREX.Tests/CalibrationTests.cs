@@ -23,6 +23,9 @@ namespace DALSAREX.Tests
         [Fact]
         public void J7_AModelIsCreatedFoundMovedAndTurnedAndSavedForTheCamera()
         {
+            app.SetField("hv_ModelID", new HTuple());   // no model yet, as at the start
+            app.Click("SaveMode_Btn");
+            Assert.True(app.Message("模板为空，请重新创建模板！"));
             double[] origin = CreateModel();
             double[] off = Pic.Turn(origin[0] - 150, origin[1] - 160, 0.6);
             var moved = new Pic(400, 320, 40).Mark(200, 230, 0.6, 220);
@@ -55,6 +58,17 @@ namespace DALSAREX.Tests
             Assert.True(app.Message("请选择标定相机！"));
             Assert.True(App.Wait(() => app.Ui(() => app.Field<Button>("AutoBD_Btn").Enabled)));
 
+            // a robot that never reports the move done: the calibration gives up and can be started again
+            Func<bool> offUi = app.ChangedOffUi("AutoBD_Btn", "dataGridView1");
+            Cameras.Choose(0);
+            using (var silent = new Peer(app.Port(1)))
+            {
+                app.Click("AutoBD_Btn");
+                Assert.Equal("CAL", silent.Line());
+                Assert.True(app.Message("相机0标定失败", 40000));
+            }
+            Assert.True(App.Wait(() => app.Ui(() => app.Field<Button>("AutoBD_Btn").Enabled)));
+
             // robot X/Y of the nine positions and where the camera sees the mark then
             double[][] robot = Enumerable.Range(0, 9).Select(i => app.Ini("POS", "POS" + i + "_Robot").Split(';').Skip(1).Select(double.Parse).ToArray()).ToArray();
             Func<double[], double[]> pixel = p => new[] { 160 - 1.0 * p[0] + 5 * p[1], 200 + 5 * p[0] + 1.0 * p[1] };
@@ -75,6 +89,7 @@ namespace DALSAREX.Tests
                 }
                 Assert.True(app.Message("相机0标定成功", 60000));
             }
+            Assert.False(offUi());
             HTuple hom, x, y;
             HOperatorSet.ReadTuple(app.Config("calibrationTM.tup"), out hom);
             foreach (double[] p in robot)

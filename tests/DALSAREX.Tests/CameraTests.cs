@@ -50,6 +50,12 @@ namespace DALSAREX.Tests
             Assert.True(App.Wait(() => Pic.Size(app.Field<HObject>("ho_SetImage")) == second.P.Length));
             app.ClickAndWait("GrabContinue_btn");
             Assert.Equal("连续采集", app.Ui(() => app.Field<Button>("GrabContinue_btn").Text));
+
+            app.Click("Connect_Btn");
+            Assert.True(app.Message("脱机成功！"));
+            app.Ui(() => app.Field<TextBox>("Log_txt").Clear());
+            app.ClickAndWait("GrabOne_btn");
+            Assert.Contains("图像采集失败！", app.Ui(() => app.Field<TextBox>("Log_txt").Text));
         }
 
         [Fact]
@@ -88,6 +94,10 @@ namespace DALSAREX.Tests
             Assert.NotEqual("", app.Ini("Camera", "ExposureTime3"));
             Cameras.Choose(1);
             Assert.Equal("777", app.Ui(() => app.Field<TextBox>("ExpTime_Txt").Text));
+            app.Ui(() => app.Field<TextBox>("ExpTime_Txt").Text = "7x7");
+            app.Click("SaveExpTime_Btn");
+            Assert.True(app.Message("曝光时间设置失败！"));
+            Assert.Equal("777", app.Ini("Camera", "ExposureTime2"));
         }
     }
 }

@@ -37,6 +37,15 @@ namespace DALSAREX
                 }
                 catch (Exception)
                 {
+                    try
+                    {
+                        HOperatorSet.CloseFramegrabber(hv_TMAcqHandle);
+                        HOperatorSet.CloseFramegrabber(hv_GPAcqHandle);
+                        HOperatorSet.CloseFramegrabber(hv_AOIAcqHandle);
+                    }
+                    catch
+                    {
+                    }
                     GrabOne_btn.Enabled = false;
                     GrabContinue_btn.Enabled = false;
                     MessageBox.Show("相机连接失败！");
@@ -195,7 +204,7 @@ namespace DALSAREX
 
         private void SaveMode_Btn_Click(object sender, EventArgs e)
         {
-            if (hv_ModelID == null)
+            if (hv_ModelID == null || hv_ModelID.Length == 0)
             {
                 MessageBox.Show("模板为空，请重新创建模板！");
                 return;
@@ -226,23 +235,30 @@ namespace DALSAREX
                 MessageBox.Show("请输入曝光时间！");
                 return;
             }
-            switch (CAMIndex)
+            try
             {
-                case 0:
-                    ExposureTime1 = Convert.ToInt32(ExpTime_Txt.Text);
-                    IniAPI.INIWriteValue(Path, "Camera", "ExposureTime1", ExposureTime1.ToString());
-                    HOperatorSet.SetFramegrabberParam(hv_TMAcqHandle, "ExposureTime", ExposureTime1);
-                    break;
-                case 1:
-                    ExposureTime2 = Convert.ToInt32(ExpTime_Txt.Text);
-                    IniAPI.INIWriteValue(Path, "Camera", "ExposureTime2", ExposureTime2.ToString());
-                    HOperatorSet.SetFramegrabberParam(hv_GPAcqHandle, "ExposureTime", ExposureTime2);
-                    break;
-                case 2:
-                    ExposureTime3 = Convert.ToInt32(ExpTime_Txt.Text);
-                    IniAPI.INIWriteValue(Path, "Camera", "ExposureTime3", ExposureTime3.ToString());
-                    HOperatorSet.SetFramegrabberParam(hv_AOIAcqHandle, "ExposureTime", ExposureTime3);
-                    break;
+                switch (CAMIndex)
+                {
+                    case 0:
+                        ExposureTime1 = Convert.ToInt32(ExpTime_Txt.Text);
+                        IniAPI.INIWriteValue(Path, "Camera", "ExposureTime1", ExposureTime1.ToString());
+                        HOperatorSet.SetFramegrabberParam(hv_TMAcqHandle, "ExposureTime", ExposureTime1);
+                        break;
+                    case 1:
+                        ExposureTime2 = Convert.ToInt32(ExpTime_Txt.Text);
+                        IniAPI.INIWriteValue(Path, "Camera", "ExposureTime2", ExposureTime2.ToString());
+                        HOperatorSet.SetFramegrabberParam(hv_GPAcqHandle, "ExposureTime", ExposureTime2);
+                        break;
+                    case 2:
+                        ExposureTime3 = Convert.ToInt32(ExpTime_Txt.Text);
+                        IniAPI.INIWriteValue(Path, "Camera", "ExposureTime3", ExposureTime3.ToString());
+                        HOperatorSet.SetFramegrabberParam(hv_AOIAcqHandle, "ExposureTime", ExposureTime3);
+                        break;
+                }
+            }
+            catch
+            {
+                MessageBox.Show("曝光时间设置失败！");
             }
         }
 
