@@ -113,8 +113,8 @@ namespace DALSAREX
             {
                 if (bRunAOI)
                 {
-                    Thread.Sleep(100);
                     bRunAOI = false;
+                    Thread.Sleep(100);
                     try
                     {
                         HObject ReducePCBTPR, M_SwitchMair, RegionthresholdTP, ConnectedRegionsTP, SelectedRegionsTP, ContourTP;
@@ -361,10 +361,11 @@ namespace DALSAREX
                                 Test33 = Test33.Replace("]", "");
                                 string Test44 = Test33.Replace(",", ";");
 
-                                this.AOIReuslt_Txt.Text = Test44;  //显示NG标示缺陷
+                                BeginInvoke(new Action(() => this.AOIReuslt_Txt.Text = Test44));  //显示NG标示缺陷
                                 ycSenddata("CMD;" + Test44 + "\r\n", 2);
                                 Log("AOI检测NG！");
                             }
+                            ho_AOIImageMap.Dispose();
 
                         }
                         catch (HalconException HDevExpDefaultException)

@@ -67,6 +67,7 @@ namespace DALSAREX
 
             // Initialize local and output iconic variables 
             HOperatorSet.GenEmptyObj(out ho_Regions);
+            HOperatorSet.GenEmptyObj(out ho_Rectangle);
             hv_ResultRow = new HTuple();
             hv_ResultColumn = new HTuple();
             hv_ArcType = new HTuple();
@@ -78,6 +79,7 @@ namespace DALSAREX
             if ((int)(new HTuple((new HTuple(hv_RowC.TupleLength())).TupleLess(1))) != 0)
             {
                 ho_Contour.Dispose();
+                ho_Rectangle.Dispose();
                 return;
             }
             //ROI首尾相接为整圆，否则为圆弧
@@ -113,8 +115,14 @@ namespace DALSAREX
                 {
                     hv_Phi = hv_PhiE.Clone();
                 }
+                ho_Rectangle.Dispose();
                 HOperatorSet.GenRectangle2(out ho_Rectangle, hv_RowE, hv_ColE, hv_Phi, hv_DetectHeight / 2.0, hv_DetectWidth / 2.0);
-                HOperatorSet.ConcatObj(ho_Regions, ho_Rectangle, out ho_Regions);
+                {
+                    HObject ExpTmpOutVar_0;
+                    HOperatorSet.ConcatObj(ho_Regions, ho_Rectangle, out ExpTmpOutVar_0);
+                    ho_Regions.Dispose();
+                    ho_Regions = ExpTmpOutVar_0;
+                }
                 HOperatorSet.GenMeasureRectangle2(hv_RowE, hv_ColE, hv_Phi, hv_DetectHeight / 2.0, hv_DetectWidth / 2.0,
                     hv_Width, hv_Height, "nearest_neighbor", out hv_MsrHandle);
                 HOperatorSet.MeasurePos(ho_Image, hv_MsrHandle, hv_Sigma, hv_Threshold, hv_Transition,
@@ -142,6 +150,7 @@ namespace DALSAREX
                 }
             }
             ho_Contour.Dispose();
+            ho_Rectangle.Dispose();
         }
 
         // Short Description: 在窗口中画圆，生成测圆工具的ROI点并显示卡尺

@@ -103,6 +103,7 @@ namespace DALSAREX
                     ho_ModelContours.Dispose();
                     ho_ModelContours1.Dispose();
                     ho_Contours3.Dispose();
+                    COG_obj.Dispose();
                     MessageBox.Show("请选择单个钢片！");
                     return;
                 }
@@ -150,7 +151,7 @@ namespace DALSAREX
                 absAngle = absAngle.TupleString("#.3f");
 
                 HOperatorSet.DispObj(ho_Regins2, hv_SetWindowHandle);
-                HTuple disRes1 = "U:" + degAngle;
+                HTuple disRes1 = "U:" + absAngle;
                 HTuple disRes2 = "X:" + Row + "Y：" + Column;
 
                 vs.disp_message(hv_SetWindowHandle, disRes1, "image", centerColumn2, centerRow2, "black", "true");
@@ -173,6 +174,7 @@ namespace DALSAREX
                 ho_ModelContours.Dispose();
                 ho_ModelContours1.Dispose();
                 ho_Contours3.Dispose();
+                COG_obj.Dispose();
 
                 StandardX_Txt.Text = Row;
                 StandardY_Txt.Text = Column;

@@ -16,8 +16,8 @@ namespace DALSAREX
                 {
                     try
                     {
-                        Thread.Sleep(80);
                         bRunTM = false;
+                        Thread.Sleep(80);
                         Log("接收贴膜检测命令！");
                         HObject ho_Region1, ho_Region2, ho_Region3;
                         HObject ho_Spoke1, ho_Spoke2, ho_Spoke3;
@@ -70,6 +70,7 @@ namespace DALSAREX
                         HOperatorSet.FindShapeModel(ho_Region3, hv_Model1, (new HTuple(0)).TupleRad()
                             , (new HTuple(360)).TupleRad(), 0.5, 2, 0.5, "least_squares", new HTuple(4).TupleConcat(
                             1), 0.75, out hv_Row, out hv_Column, out hv_Angle, out hv_Score);
+                        HOperatorSet.ClearShapeModel(hv_Model1);
                         hv_RowMove = new HTuple();
                         hv_ColumnMove = new HTuple();
                         for (hv_i = 0; (int)hv_i <= (int)((new HTuple(hv_Score.TupleLength())) - 1); hv_i = (int)hv_i + 1)
@@ -148,9 +149,12 @@ namespace DALSAREX
                         ho_Spoke3.Dispose();
                         ho_Circle.Dispose();
                         ho_RectCross.Dispose();
-                        TM_X_Text.Text = row_move;
-                        TM_Y_Text.Text = column_move;
-                        TM_U_Text.Text = hv_AngleCheck;
+                        BeginInvoke(new Action(() =>
+                        {
+                            TM_X_Text.Text = row_move;
+                            TM_Y_Text.Text = column_move;
+                            TM_U_Text.Text = hv_AngleCheck;
+                        }));
                     }
                     catch
                     {

@@ -236,6 +236,12 @@ namespace HalconDotNet
             modelContours = Objects(s.R.Select((r, k) => (Iconic)new Xld(new[] { r + s.GC[k] * 0.7, r - s.GC[k] * 0.7 }, new[] { s.C[k] - s.GR[k] * 0.7, s.C[k] + s.GR[k] * 0.7 })));
         }
 
+        public static void ClearShapeModel(HTuple modelID)
+        {
+            FindModel(modelID, "ClearShapeModel");
+            lock (Models) Models.Remove(modelID.L(0));
+        }
+
         /// <summary>The stand-in's model file: "shape_model MinContrast", then per level "level n" and n lines "row column gradient_row gradient_column".</summary>
         public static void WriteShapeModel(HTuple modelID, HTuple fileName)
         {

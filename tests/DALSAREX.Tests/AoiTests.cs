@@ -99,6 +99,7 @@ namespace DALSAREX.Tests
             app.Ui(() => { for (int i = 0; i < 5; i++) app.Field<TextBox>(fields[i]).Text = values[i]; });
             Cameras.Put(2, Board(), Board(turned: 1), Board(missing: 0, shifted: 2));
             Cameras.Online();
+            Func<bool> offUi = app.ChangedOffUi("AOIReuslt_Txt");
             app.ClickAndWait("AutoRun_Btn");
             try
             {
@@ -108,7 +109,8 @@ namespace DALSAREX.Tests
                     Assert.Equal("OK", plc.Line(60000));
                     plc.Send("AOICAMERA\r\n");
                     Assert.Equal("CMD;2", plc.Line(60000));
-                    Assert.Equal("2", app.Ui(() => app.Field<TextBox>("AOIReuslt_Txt").Text));
+                    Assert.True(App.Wait(() => app.Ui(() => app.Field<TextBox>("AOIReuslt_Txt").Text) == "2"));
+                    Assert.False(offUi());
                     app.Click("Manual_Btn");
                     Assert.Equal("CMD;1;3", plc.Line(60000));
                 }

@@ -1,6 +1,7 @@
 using System;
 using System.IO;
 using System.Linq;
+using System.Reflection;
 using System.Windows.Forms;
 using HalconDotNet;
 using Xunit;
@@ -62,6 +63,9 @@ namespace DALSAREX.Tests
             INIAPI.IniAPI.INIWriteValue(app.Config("SYSTEM.dat"), "SYSTEM", "TMXZZXY", "230");
             Cameras.Put(0, Film(7, -5), new Pic(640, 512, 200));
             Cameras.Online();
+            Func<bool> offUi = app.ChangedOffUi("TM_X_Text");
+            var models = (System.Collections.IDictionary)typeof(HOperatorSet).GetField("Models", BindingFlags.NonPublic | BindingFlags.Static).GetValue(null);
+            int modelCount = models.Count;
             app.ClickAndWait("AutoRun_Btn");
             Assert.Equal("运行中...", app.Ui(() => app.Field<Button>("AutoRun_Btn").Text));
             try
@@ -74,12 +78,14 @@ namespace DALSAREX.Tests
                     Assert.Equal(-0.5, double.Parse(cmd[1]), 0.05);
                     Assert.Equal(0.7, double.Parse(cmd[2]), 0.05);
                     Assert.Equal(0, double.Parse(cmd[3]), 0.1);
-                    Assert.Equal(cmd[1], app.Ui(() => app.Field<TextBox>("TM_X_Text").Text));
+                    Assert.True(App.Wait(() => app.Ui(() => app.Field<TextBox>("TM_X_Text").Text) == cmd[1]));
 
                     robot1.Send("TMCAMERA\r\n");
                     Assert.Equal("ERROR", robot1.Line());
                     Assert.True(Logged("贴膜检测异常！"));
                 }
+                Assert.Equal(modelCount, models.Count);
+                Assert.False(offUi());
             }
             finally
             {

@@ -72,6 +72,7 @@ namespace DALSAREX.Tests
             HOperatorSet.WriteTuple(new[] { 0.1, 0, 0, 0, 0.1, 0 }, app.Config("calibrationGP.tup"));
             INIAPI.IniAPI.INIWriteValue(app.Config("SYSTEM.dat"), "SYSTEM", "GPXZZXX", "1470");
             INIAPI.IniAPI.INIWriteValue(app.Config("SYSTEM.dat"), "SYSTEM", "GPXZZXY", "310");
+            Func<bool> offUi = app.ChangedOffUi("GPXZ5_X_Txt");
             app.ClickAndWait("AutoRun_Btn");
             try
             {
@@ -87,7 +88,8 @@ namespace DALSAREX.Tests
                         Assert.Equal(0.6, double.Parse(cmd[6 + n]), 0.05);
                         Assert.Equal(0, double.Parse(cmd[11 + n]), 0.2);
                     }
-                    Assert.Equal(cmd[5], app.Ui(() => app.Field<TextBox>("GPXZ5_X_Txt").Text));
+                    Assert.True(App.Wait(() => app.Ui(() => app.Field<TextBox>("GPXZ5_X_Txt").Text) == cmd[5]));
+                    Assert.False(offUi());
 
                     robot2.Send("GPCAMERA1\r\n");
                     Assert.Equal("ERROR", robot2.Line(60000));

@@ -32,6 +32,7 @@ namespace DALSAREX
                     HOperatorSet.GenRectangle1(out ho_TestRec1, hv_RectangleRow1, hv_RectangleCol1, hv_RectangleRow2, hv_RectangleCol2);
                     HOperatorSet.DispObj(ho_TestRec1, hv_SetWindowHandle);
                     HOperatorSet.WriteRegion(ho_TestRec1, Application.StartupPath + "\\Config\\TMTestRegion.reg");
+                    ho_TestRec1.Dispose();
                     Log("贴膜ROI区域创建成功！");
                 }
                 catch
@@ -167,6 +168,7 @@ namespace DALSAREX
                 HOperatorSet.FindShapeModel(ho_Selected_TestRec, hv_Model_ID, 0, 6.29,
                     (new HTuple(0.5)), 0, 0.5, "least_squares", new HTuple(4).TupleConcat(1), 0.75,
                     out hv_Value, out hv_Content, out hv_Angle, out hv_Value_Ind);
+                HOperatorSet.ClearShapeModel(hv_Model_ID);
                 for (int j = 0; (int)j <= (int)((new HTuple(hv_Value_Ind.TupleLength())) - 1); j = (int)j + 1)
                 {
 

@@ -16,12 +16,12 @@ namespace DALSAREX
                 Thread.Sleep(30);
                 if (bRunGP == true)
                 {
+                    bRunGP = false;
                     Thread.Sleep(80);
                     try
                     {
                         Log("接收钢片检测命令！");
 
-                        bRunGP = false;
                         HObject ho_Region, ho_ConnectedRegions, ho_SelectedRegions, ho_SortedRegions;
                         HObject ho_ObjectSelected, ho_RegionsFall, ho_JTRegions, ho_ConnectedRegions3;
                         HObject ho_SelectedRegions3, ho_SelectedRegions4, ho_ImageReduced, ho_RegionUnion;
@@ -250,23 +250,26 @@ namespace DALSAREX
                             U4 = U4.TupleString("#.3f");
                             U5 = U5.TupleString("#.3f");
 
-                            GPXZ1_X_Txt.Text = X1.S;
-                            GPXZ2_X_Txt.Text = X2.S;
-                            GPXZ3_X_Txt.Text = X3.S;
-                            GPXZ4_X_Txt.Text = X4.S;
-                            GPXZ5_X_Txt.Text = X5.S;
+                            BeginInvoke(new Action(() =>
+                            {
+                                GPXZ1_X_Txt.Text = X1.S;
+                                GPXZ2_X_Txt.Text = X2.S;
+                                GPXZ3_X_Txt.Text = X3.S;
+                                GPXZ4_X_Txt.Text = X4.S;
+                                GPXZ5_X_Txt.Text = X5.S;
 
-                            GPXZ1_Y_Txt.Text = Y1.S;
-                            GPXZ2_Y_Txt.Text = Y2.S;
-                            GPXZ3_Y_Txt.Text = Y3.S;
-                            GPXZ4_Y_Txt.Text = Y4.S;
-                            GPXZ5_Y_Txt.Text = Y5.S;
+                                GPXZ1_Y_Txt.Text = Y1.S;
+                                GPXZ2_Y_Txt.Text = Y2.S;
+                                GPXZ3_Y_Txt.Text = Y3.S;
+                                GPXZ4_Y_Txt.Text = Y4.S;
+                                GPXZ5_Y_Txt.Text = Y5.S;
 
-                            GPXZ1_U_Txt.Text = U1.S;
-                            GPXZ2_U_Txt.Text = U2.S;
-                            GPXZ3_U_Txt.Text = U3.S;
-                            GPXZ4_U_Txt.Text = U4.S;
-                            GPXZ5_U_Txt.Text = U5.S;
+                                GPXZ1_U_Txt.Text = U1.S;
+                                GPXZ2_U_Txt.Text = U2.S;
+                                GPXZ3_U_Txt.Text = U3.S;
+                                GPXZ4_U_Txt.Text = U4.S;
+                                GPXZ5_U_Txt.Text = U5.S;
+                            }));
 
                             ho_Region.Dispose();
                             ho_ConnectedRegions.Dispose();
