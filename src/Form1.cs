@@ -67,7 +67,7 @@ namespace DALSAREX
         string str1 = "";
         string str2 = "";
         string str3 = "";
-        readonly object m_SendLock = new object();
+        readonly object[] m_SendLock = { new object(), new object(), new object() };  //机械手1、机械手2、PLC各自的发送锁
         private bool m_bAutoInspect1 = false;
         private bool m_bAutoInspect2 = false;
         private bool m_bAutoInspect3 = false;
@@ -536,7 +536,7 @@ namespace DALSAREX
 
         private void ycSenddata(string datas, int i)
         {
-            lock (m_SendLock)   //检测线程与标定线程可能同时发送
+            lock (m_SendLock[i])   //检测线程与标定线程可能同时向同一机械手发送
             try
             {
                 if (i == 0)
