@@ -65,7 +65,7 @@ namespace DALSAREX.Tests
         }
 
         [Fact]
-        public void J12_ReferenceValuesComeFromOneSheetAndMissingCalibrationFails()
+        public void ReferenceValuesComeFromOneSheetAndMissingCalibrationFails()
         {
             SetUpFiles();
             Cameras.Choose(2);
@@ -91,7 +91,7 @@ namespace DALSAREX.Tests
         }
 
         [Fact]
-        public void J15_ReinspectionPassesGoodSheetsAndNamesTurnedShiftedAndMissingOnes()
+        public void ReinspectionPassesGoodSheetsAndNamesTurnedShiftedAndMissingOnes()
         {
             SetUpFiles();
             string[] fields = { "StandardX_Txt", "StandardY_Txt", "StandardU_Txt", "PrecisionXY_Txt", "PrecisionU_Txt" };

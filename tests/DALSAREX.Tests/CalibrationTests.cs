@@ -21,7 +21,7 @@ namespace DALSAREX.Tests
         }
 
         [Fact]
-        public void J7_AModelIsCreatedFoundMovedAndTurnedAndSavedForTheCamera()
+        public void AModelIsCreatedFoundMovedAndTurnedAndSavedForTheCamera()
         {
             app.SetField("hv_ModelID", new HTuple());   // no model yet, as at the start
             app.Click("SaveMode_Btn");
@@ -51,7 +51,7 @@ namespace DALSAREX.Tests
         }
 
         [Fact]
-        public void J8_NinePointCalibrationMapsTheMarksToTheRobotPositionsAndTheAoiCameraIsRefused()
+        public void NinePointCalibrationMapsTheMarksToTheRobotPositionsAndTheAoiCameraIsRefused()
         {
             Cameras.Choose(2);
             app.Click("AutoBD_Btn");
@@ -101,7 +101,7 @@ namespace DALSAREX.Tests
         }
 
         [Fact]
-        public void J9_TheRotationCentreIsTheCentreOfTheTurnedMarks()
+        public void TheRotationCentreIsTheCentreOfTheTurnedMarks()
         {
             int turns = int.Parse(app.Ini("SYSTEM", "XuanzhuanPosNum"));
             Func<int, double[]> at = i => { double[] d = Pic.Turn(0, 60, (i + 1) * Math.PI / 6); return new[] { 170 + d[0], 210 + d[1] }; };

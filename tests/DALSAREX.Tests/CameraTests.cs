@@ -13,7 +13,7 @@ namespace DALSAREX.Tests
         bool GrabEnabled { get { return app.Ui(() => app.Field<Button>("GrabOne_btn").Enabled && app.Field<Button>("GrabContinue_btn").Enabled); } }
 
         [Fact]
-        public void J3_OnlineOpensTheThreeCamerasOfflineClosesThemAndAMissingCameraFails()
+        public void OnlineOpensTheThreeCamerasOfflineClosesThemAndAMissingCameraFails()
         {
             Cameras.Online();
             Assert.Equal("脱机", ConnectText);
@@ -32,7 +32,7 @@ namespace DALSAREX.Tests
         }
 
         [Fact]
-        public void J4_GrabShowsTheChosenCamerasNextImageAndContinuousGrabGoesOnUntilStopped()
+        public void GrabShowsTheChosenCamerasNextImageAndContinuousGrabGoesOnUntilStopped()
         {
             var first = new Pic(80, 60, 30).Disc(20, 30, 8, 220);
             var second = new Pic(90, 70, 200);
@@ -59,7 +59,7 @@ namespace DALSAREX.Tests
         }
 
         [Fact]
-        public void J5_ASavedImageLoadsAgainWithTheSamePixels()
+        public void ASavedImageLoadsAgainWithTheSamePixels()
         {
             var pic = new Pic(70, 50, 90).Rect(10, 10, 30, 40, 250).Disc(25, 50, 9, 5);
             string png = pic.Save(Path.Combine(Path.GetTempPath(), "dalsarex-j5.png"));
@@ -80,7 +80,7 @@ namespace DALSAREX.Tests
         }
 
         [Fact]
-        public void J6_ExposureIsShownAndSavedForTheChosenCameraAndAnEmptyFieldSavesNothing()
+        public void ExposureIsShownAndSavedForTheChosenCameraAndAnEmptyFieldSavesNothing()
         {
             Cameras.Choose(1);
             Assert.Equal(app.Ini("Camera", "ExposureTime2"), app.Ui(() => app.Field<TextBox>("ExpTime_Txt").Text));

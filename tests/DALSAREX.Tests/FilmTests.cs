@@ -39,7 +39,7 @@ namespace DALSAREX.Tests
         }
 
         [Fact]
-        public void J10_SpokeToolAndModelParametersGiveTheCentreAndAngleOfTheTwoFeatures()
+        public void SpokeToolAndModelParametersGiveTheCentreAndAngleOfTheTwoFeatures()
         {
             FilmSetUp();
             Assert.True(Logged("测圆工具创建成功！"));
@@ -55,7 +55,7 @@ namespace DALSAREX.Tests
         }
 
         [Fact]
-        public void J13_AutoRunAnswersTheFilmRobotWithTheShiftOrAnError()
+        public void AutoRunAnswersTheFilmRobotWithTheShiftOrAnError()
         {
             FilmSetUp();
             HOperatorSet.WriteTuple(new[] { 0.1, 0, 0, 0, 0.1, 0 }, app.Config("calibrationTM.tup"));

@@ -22,7 +22,7 @@ namespace DALSAREX.Tests
         }
 
         [Fact]
-        public void J10_TheDrawnTestRegionIsSavedOnlyForTheFilmCameraWithAnImage()
+        public void TheDrawnTestRegionIsSavedOnlyForTheFilmCameraWithAnImage()
         {
             File.Delete(app.Config("TMTestRegion.reg"));
             Cameras.Choose(1);
@@ -42,7 +42,7 @@ namespace DALSAREX.Tests
         }
 
         [Fact]
-        public void J12_TheMarkRegionHoldsTheBrightMarksInTheDrawnRectangle()
+        public void TheMarkRegionHoldsTheBrightMarksInTheDrawnRectangle()
         {
             File.Delete(app.Config("PCBLineRegion.reg"));
             Cameras.Choose(2);
@@ -58,7 +58,7 @@ namespace DALSAREX.Tests
         }
 
         [Fact]
-        public void J12_TheTestRoisAreShownAndAMissingFileIsReported()
+        public void TheTestRoisAreShownAndAMissingFileIsReported()
         {
             HObject rois;
             HOperatorSet.GenRectangle1(out rois, new[] { 10, 10 }, new[] { 10, 100 }, new[] { 60, 60 }, new[] { 80, 170 });
@@ -74,7 +74,7 @@ namespace DALSAREX.Tests
         }
 
         [Fact]
-        public void J12_AoiParametersAreSavedToSystemDat()
+        public void AoiParametersAreSavedToSystemDat()
         {
             string[] fields = { "StandardX", "StandardY", "StandardU", "PrecisionXY", "PrecisionU" };
             for (int i = 0; i < fields.Length; i++)

@@ -9,7 +9,7 @@ namespace DALSAREX.Tests
         readonly App app = App.Current;
 
         [Fact]
-        public void J1_StartShowsTheSettingsOfSystemDatAndListensOnTheThreePorts()
+        public void StartShowsTheSettingsOfSystemDatAndListensOnTheThreePorts()
         {
             Assert.Equal(app.StartIni("Camera", "ExposureTime1"), app.StartTexts["ExpTime_Txt"]);
             foreach (string key in new[] { "StandardX", "StandardY", "StandardU", "PrecisionXY", "PrecisionU" })
@@ -20,7 +20,7 @@ namespace DALSAREX.Tests
         }
 
         [Fact]
-        public void J2_EachLinkLightsItsLampAndDispatchesWhatItReceives()
+        public void EachLinkLightsItsLampAndDispatchesWhatItReceives()
         {
             string[] lamps = { "lb_Scara1_Connect", "lb_Scara2_Connect", "lb_Scara3_Connect" };
             string[] triggers = { "TMCAMERA", "GPCAMERA3", "AOICAMERA" };

@@ -48,7 +48,7 @@ namespace DALSAREX.Tests
         }
 
         [Fact]
-        public void J11_SteelSheetParametersHoldEachNozzlesCentreAndAngle()
+        public void SteelSheetParametersHoldEachNozzlesCentreAndAngle()
         {
             Cameras.Choose(0);
             app.Click("CreatGPParam_Btn");
@@ -66,7 +66,7 @@ namespace DALSAREX.Tests
         }
 
         [Fact]
-        public void J14_TheSteelSheetRobotGetsEveryNozzlesShiftOrAnErrorForAMissingPlate()
+        public void TheSteelSheetRobotGetsEveryNozzlesShiftOrAnErrorForAMissingPlate()
         {
             GpSetUp(Plates(0, 0), Plates(6, -4), Plates(6, -4, 2));
             HOperatorSet.WriteTuple(new[] { 0.1, 0, 0, 0, 0.1, 0 }, app.Config("calibrationGP.tup"));
