@@ -104,7 +104,7 @@ namespace DALSAREX
             {
                 GrabContinue_btn.Text = "采集中...";
                 GrabContinue_btn.BackColor = Color.Red;
-                GrabThread = new Thread(ConnentiunGrab);
+                GrabThread = new Thread(ContinuousGrab);
                 GrabThread.IsBackground = true;
                 GrabThread.Start();
                 groupBox8.Enabled = false;

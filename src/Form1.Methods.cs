@@ -26,18 +26,16 @@ namespace DALSAREX
             }
             else
             {
-                string K = _tcpclient.Client.RemoteEndPoint.ToString();
-                string MESSAGE = "";
-                string M;
-                MESSAGE = Encoding.UTF8.GetString(_bytesMsg, 0, _length);
+                string RemotePoint = _tcpclient.Client.RemoteEndPoint.ToString();
+                string strReceive = Encoding.UTF8.GetString(_bytesMsg, 0, _length);
                 Currentclient2 = _tcpclient;
 
 
-                M = "Receive data(" + K + ")" + DateTime.Now.ToShortTimeString() + "：" + MESSAGE;
-                BeginInvoke(new EventHandler(mainUpdateUI_Display), "标定步骤," + M);
+                string showmes = "Receive data(" + RemotePoint + ")" + DateTime.Now.ToShortTimeString() + "：" + strReceive;
+                BeginInvoke(new EventHandler(mainUpdateUI_Display), "标定步骤," + showmes);
 
 
-                m_TCP2_NewDataEvents(MESSAGE);
+                m_TCP2_NewDataEvents(strReceive);
             }
         }
 
@@ -56,19 +54,17 @@ namespace DALSAREX
             }
             else
             {
-                string K = _tcpclient.Client.RemoteEndPoint.ToString();
-                string MESSAGE = "";
-                string M;
-                MESSAGE = Encoding.UTF8.GetString(_bytesMsg, 0, _length);
+                string RemotePoint = _tcpclient.Client.RemoteEndPoint.ToString();
+                string strReceive = Encoding.UTF8.GetString(_bytesMsg, 0, _length);
                 Currentclient3 = _tcpclient;
 
 
-                M = "Receive data(" + K + ")" + DateTime.Now.ToShortTimeString() + "：" + MESSAGE;
-                BeginInvoke(new EventHandler(mainUpdateUI_Display), "标定步骤," + M);
+                string showmes = "Receive data(" + RemotePoint + ")" + DateTime.Now.ToShortTimeString() + "：" + strReceive;
+                BeginInvoke(new EventHandler(mainUpdateUI_Display), "标定步骤," + showmes);
 
 
 
-                m_TCP3_NewDataEvents(MESSAGE);
+                m_TCP3_NewDataEvents(strReceive);
             }
         }
 
@@ -83,7 +79,6 @@ namespace DALSAREX
                 foreach (var client in m_TCPSeverAutoScara1.ClientList)
                 {
                 }
-                string ipport = _ipport;
                 Currentclient1 = null;
             }
             else
@@ -104,7 +99,6 @@ namespace DALSAREX
                 foreach (var client in m_TCPSeverAutoScara2.ClientList)
                 {
                 }
-                string ipport = _ipport;
                 Currentclient2 = null;
             }
             else
@@ -125,7 +119,6 @@ namespace DALSAREX
                 foreach (var client in m_TCPSeverAutoScara3.ClientList)
                 {
                 }
-                string ipport = _ipport;
                 Currentclient3 = null;
             }
             else
@@ -348,9 +341,8 @@ namespace DALSAREX
                 {
                     // Initialize local and output iconic variables 
                     HOperatorSet.GenEmptyObj(out ho_Region);
-                    HTuple Acqhandle1 = null, Row2 = null, Column2 = null, Radius = null, Column1 = null, Row1 = null, Phi = null;
-                    HTuple Length1 = null, Length2 = null, Row3 = null, Column3 = null, ExpDefaultCtrlDictFit = null, AreaCenter = null;
-                    HTuple Row4 = null, Column4 = null, HomMat2D = null;
+                    HTuple Row2 = null, Column2 = null, Radius = null, Area = null;
+                    HTuple Row4 = null, Column4 = null;
 
                     HOperatorSet.SetDraw(hv_SetWindowHandle, "margin");
                     HOperatorSet.DispObj(ho_SetImage, hv_SetWindowHandle);
@@ -366,11 +358,11 @@ namespace DALSAREX
 
                     HOperatorSet.CreateShapeModel(ho_Region, 5, ((new HTuple(0)).TupleRad()), ((new HTuple(360)).TupleRad()), ((new HTuple(0.6029)).TupleRad()), (new HTuple("point_reduction_high")).TupleConcat("no_pregeneration"), "use_polarity", (new HTuple(47)).TupleConcat(87).TupleConcat(4), 3,
                         out hv_ModelID);
-                    HOperatorSet.AreaCenter(ho_ModelRegion, out AreaCenter, out Column4, out Row4);
+                    HOperatorSet.AreaCenter(ho_ModelRegion, out Area, out Row4, out Column4);
                     HOperatorSet.DispObj(this.ho_SetImage, hv_SetWindowHandle);
                     HOperatorSet.DispObj(ho_ModelRegion, hv_SetWindowHandle);
                     vs.dev_display_shape_matching_results(hv_SetWindowHandle,
-                        hv_ModelID, "red", Column4, Row4, 0, 1, 1, 0);
+                        hv_ModelID, "red", Row4, Column4, 0, 1, 1, 0);
 
                     vs.disp_message(hv_SetWindowHandle, "创建模板成功！", "window", 20, 20, "red", "false");
                     Log("创建模板成功！");
@@ -478,7 +470,7 @@ namespace DALSAREX
             if (InvokeRequired) { BeginInvoke(new Action<string>(Log), log); return; } //Mono：工作线程中滚动文本框会卡死，转到界面线程
             try
             {
-                Log_txt.AppendText(DateTime.Now.ToString("yyy-MM-dd HH:mm:ss") + "  " + log + "\r\n");
+                Log_txt.AppendText(DateTime.Now.ToString("yyyy-MM-dd HH:mm:ss") + "  " + log + "\r\n");
             }
             catch
             {
@@ -492,7 +484,7 @@ namespace DALSAREX
         /// <summary>
         /// 连续抓图
         /// </summary>
-        private void ConnentiunGrab()
+        private void ContinuousGrab()
         {
             while (true)
             {
@@ -514,9 +506,7 @@ namespace DALSAREX
         /// <param name="e"></param>
         public void mainUpdateUI_Display(object arg, EventArgs e)
         {
-            string SPNLOT = arg.ToString();
-            string[] s;
-            s = SPNLOT.Split(new[] { ',' }, 2);
+            string[] s = arg.ToString().Split(new[] { ',' }, 2);
 
             switch (s[0])
             {
@@ -581,11 +571,11 @@ namespace DALSAREX
                     ho_Cross.Dispose();
 
                     HOperatorSet.GrabImage(out ho_SetImage, hv_acqHandle);
-                    HOperatorSet.GetImageSize(ho_SetImage, out Height, out Width);
-                    HOperatorSet.SetPart(hv_SetWindowHandle, 0, 0, Width - 1, Height - 1);
+                    HOperatorSet.GetImageSize(ho_SetImage, out Width, out Height);
+                    HOperatorSet.SetPart(hv_SetWindowHandle, 0, 0, Height - 1, Width - 1);
                     HOperatorSet.SetColor(hv_SetWindowHandle, "green");
                     HOperatorSet.DispObj(ho_SetImage, hv_SetWindowHandle);
-                    HOperatorSet.GenCrossContourXld(out ho_Cross, Width / 2, Height / 2, Height, 0);
+                    HOperatorSet.GenCrossContourXld(out ho_Cross, Height / 2, Width / 2, Width, 0);
                     HOperatorSet.DispObj(ho_Cross, hv_SetWindowHandle);
                     ho_Cross.Dispose();
 

@@ -315,12 +315,11 @@ namespace DALSAREX
                             System.IO.Directory.CreateDirectory(CAMDIR);
                         }
 
-                        string str1 = "";
-                        str1 = CAMDIR + "\\calibration" +CMDMove+ ".tup";
+                        string CalibrationFile = CAMDIR + "\\calibration" +CMDMove+ ".tup";
 
-                        HTuple hv_TEST1 = new HTuple();
-                        HOperatorSet.VectorToHomMat2d(arrY2, arrX2, arrY1, arrX1, out hv_TEST1);
-                        HOperatorSet.WriteTuple(hv_TEST1, str1);
+                        HTuple hv_HomMat2D = new HTuple();
+                        HOperatorSet.VectorToHomMat2d(arrY2, arrX2, arrY1, arrX1, out hv_HomMat2D);
+                        HOperatorSet.WriteTuple(hv_HomMat2D, CalibrationFile);
                         BeginInvoke(new EventHandler(mainUpdateUI_Display), "标定步骤" + "," + "相机" + CAMIndex + "标定成功");
                         MessageBox.Show("相机" + CAMIndex + "标定成功");
                         BeginInvoke(new Action(() => AutoBD_Btn.Enabled = true));
@@ -347,18 +346,17 @@ namespace DALSAREX
         void XUANZHUANZHONGXIN()
         {
             string cmd;
-            int NUM1 = Convert.ToInt32(INIAPI.IniAPI.INIGetStringValue(Application.StartupPath + "\\Config\\SYSTEM.dat", "SYSTEM",
+            int posNum = Convert.ToInt32(INIAPI.IniAPI.INIGetStringValue(Application.StartupPath + "\\Config\\SYSTEM.dat", "SYSTEM",
                                         "XuanzhuanPosNum", null));
-            double[] poss1 = new double[NUM1];
-            double[] poss2 = new double[NUM1];
-            double[] poss3 = new double[NUM1];
-            HObject ho_CenterConst = new HObject();
+            double[] posRows = new double[posNum];
+            double[] posCols = new double[posNum];
+            HObject ho_CenterCircle = new HObject();
             HTuple hv_CenterX = new HTuple();
             HTuple hv_CenterY = new HTuple();
-            HTuple hv_Length1 = new HTuple();
-            HObject ho_TempEmptyRegion = new HObject();
-            HOperatorSet.GenEmptyObj(out ho_TempEmptyRegion);
-            HOperatorSet.GenEmptyObj(out ho_CenterConst);
+            HTuple hv_Radius = new HTuple();
+            HObject ho_CenterCross = new HObject();
+            HOperatorSet.GenEmptyObj(out ho_CenterCross);
+            HOperatorSet.GenEmptyObj(out ho_CenterCircle);
             while (true)
             {
                 Thread.Sleep(30);
@@ -391,7 +389,7 @@ namespace DALSAREX
                             Thread.Sleep(10);
                         }
                         mes_Movedone = false;
-                        for (int i = 0; i < NUM1; i++)
+                        for (int i = 0; i < posNum; i++)
                         {
                             cmd = "CMD;0;0;" + ((i + 1) * 30) + "\r\n";
                             ycSenddata(cmd, CAMIndex);
@@ -408,18 +406,18 @@ namespace DALSAREX
                             HTuple row, cols;
                             FindShapeMode(out row, out cols);
                             Row = 0; Col = 0;
-                            poss1[i] = (double)row;
-                            poss2[i] = (double)cols;
+                            posRows[i] = row;
+                            posCols[i] = cols;
                         }
-                        ho_TempEmptyRegion.Dispose();
-                        ho_CenterConst.Dispose();
+                        ho_CenterCross.Dispose();
+                        ho_CenterCircle.Dispose();
                         BeginInvoke(new EventHandler(mainUpdateUI_Display), "标定步骤" + "," + "开始计算旋转中心");
-                        pts_to_best_circle(out ho_CenterConst, poss1, poss2, 6, "circle",
-                          out hv_CenterY, out hv_CenterX, out hv_Length1);
-                        HOperatorSet.GenCrossContourXld(out ho_TempEmptyRegion, hv_CenterY, hv_CenterX,
+                        pts_to_best_circle(out ho_CenterCircle, posRows, posCols, 6, "circle",
+                          out hv_CenterY, out hv_CenterX, out hv_Radius);
+                        HOperatorSet.GenCrossContourXld(out ho_CenterCross, hv_CenterY, hv_CenterX,
                             60, 0);
-                        HOperatorSet.DispObj(ho_TempEmptyRegion, hv_SetWindowHandle);
-                        HOperatorSet.DispObj(ho_CenterConst, hv_SetWindowHandle);
+                        HOperatorSet.DispObj(ho_CenterCross, hv_SetWindowHandle);
+                        HOperatorSet.DispObj(ho_CenterCircle, hv_SetWindowHandle);
                         Log("旋转中心 X:" + hv_CenterX + "Y:" + hv_CenterY);
                         INIAPI.IniAPI.INIWriteValue(Application.StartupPath + "\\Config\\SYSTEM.dat", "SYSTEM",CMDMove+ "XZZXX", hv_CenterX.ToString());
                         INIAPI.IniAPI.INIWriteValue(Application.StartupPath + "\\Config\\SYSTEM.dat", "SYSTEM", CMDMove + "XZZXY", hv_CenterY.ToString());
@@ -734,9 +732,8 @@ namespace DALSAREX
             {
                 //“RemoteEndPoint”地址表示通信的客户端属性
                 string RemotePoint = _tcpclient.Client.RemoteEndPoint.ToString();
-                string strReceive = "";
                 //连接方式为UTF8时
-                strReceive = Encoding.UTF8.GetString(_bytesMsg, 0, _length);
+                string strReceive = Encoding.UTF8.GetString(_bytesMsg, 0, _length);
                 Currentclient1 = _tcpclient;
                 string showmes = "Receive data(" + RemotePoint + ")" + DateTime.Now.ToShortTimeString() + "：" + strReceive;
                 BeginInvoke(new EventHandler(mainUpdateUI_Display), "标定步骤" + "," + showmes);
