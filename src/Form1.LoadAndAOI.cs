@@ -117,18 +117,18 @@ namespace DALSAREX
                     Thread.Sleep(100);
                     try
                     {
-                        HObject ReducePCBTPR, M_SwitchMair, RegionthresholdTP, ConnectedRegionsTP, SelectedRegionsTP, ContourTP;
+                        HObject ReducePCBTPR, PCBLineRegion, RegionthresholdTP, ConnectedRegionsTP, SelectedRegionsTP, ContourTP;
                         HObject CrossTP, CircleTP, ContourPolygonTP, ReadROIS, SortROIS;
                         HObject SelectObj1, ReducePCB, Regionthreshold, ConnectedRegions, SelectedRegions;
                         HObject RegionFillUp1, SortedRegions1, Contour1;
                         HObject Rectangle, ReducePCB1, Regionthreshold1, ConnectedRegions1, SelectedRegions1;
                         HObject RegionFillUp2, Contour2;
-                        HTuple Row = new HTuple(), Column = new HTuple();
+                        HTuple Width = new HTuple(), Height = new HTuple();
                         HTuple S = new HTuple(), SRow = new HTuple(), SColumn = new HTuple();
                         HTuple hv_Exception = new HTuple();
 
                         HOperatorSet.GenEmptyObj(out ReducePCBTPR);
-                        HOperatorSet.GenEmptyObj(out M_SwitchMair);
+                        HOperatorSet.GenEmptyObj(out PCBLineRegion);
                         HOperatorSet.GenEmptyObj(out RegionthresholdTP);
                         HOperatorSet.GenEmptyObj(out ConnectedRegionsTP);
                         HOperatorSet.GenEmptyObj(out SelectedRegionsTP);
@@ -174,18 +174,18 @@ namespace DALSAREX
                             this.ho_AOIImage.Dispose();
                             HOperatorSet.GrabImage(out this.ho_AOIImage, this.hv_AOIAcqHandle);
                             MapImage(this.ho_AOIImage, out ho_AOIImageMap);
-                            HOperatorSet.GetImageSize(ho_AOIImageMap, out Row, out Column);
-                            HOperatorSet.SetPart(this.hv_AOIWindowHandle, 0, 0, Column-1, Row-1);
+                            HOperatorSet.GetImageSize(ho_AOIImageMap, out Width, out Height);
+                            HOperatorSet.SetPart(this.hv_AOIWindowHandle, 0, 0, Height-1, Width-1);
                             HOperatorSet.DispObj(ho_AOIImageMap, this.hv_AOIWindowHandle);
                             HOperatorSet.SetDraw(this.hv_AOIWindowHandle, "margin");
 
                             string ConfigPath = Application.StartupPath + "\\Config\\";
 
-                            M_SwitchMair.Dispose();
-                            HOperatorSet.ReadRegion(out M_SwitchMair, ConfigPath + "PCBLineRegion.reg");
+                            PCBLineRegion.Dispose();
+                            HOperatorSet.ReadRegion(out PCBLineRegion, ConfigPath + "PCBLineRegion.reg");
 
                             ReducePCBTPR.Dispose();
-                            HOperatorSet.ReduceDomain(ho_AOIImageMap, M_SwitchMair, out ReducePCBTPR);
+                            HOperatorSet.ReduceDomain(ho_AOIImageMap, PCBLineRegion, out ReducePCBTPR);
 
                             RegionthresholdTP.Dispose();
                             HOperatorSet.Threshold(ReducePCBTPR, out RegionthresholdTP, 200, 255);
@@ -355,14 +355,10 @@ namespace DALSAREX
                             }
                             else
                             {
-                                System.Object Test11 = AOISteelSheet;
-                                string Test22 = Test11.ToString();
-                                string Test33 = Test22.Replace("[", "");
-                                Test33 = Test33.Replace("]", "");
-                                string Test44 = Test33.Replace(",", ";");
+                                string NGSheets = AOISteelSheet.ToString().Replace("[", "").Replace("]", "").Replace(",", ";");
 
-                                BeginInvoke(new Action(() => this.AOIReuslt_Txt.Text = Test44));  //显示NG标示缺陷
-                                ycSenddata("CMD;" + Test44 + "\r\n", 2);
+                                BeginInvoke(new Action(() => this.AOIReuslt_Txt.Text = NGSheets));  //显示NG标示缺陷
+                                ycSenddata("CMD;" + NGSheets + "\r\n", 2);
                                 Log("AOI检测NG！");
                             }
                             ho_AOIImageMap.Dispose();
@@ -371,7 +367,7 @@ namespace DALSAREX
                         catch (HalconException HDevExpDefaultException)
                         {
                             ReducePCBTPR.Dispose();
-                            M_SwitchMair.Dispose();
+                            PCBLineRegion.Dispose();
                             RegionthresholdTP.Dispose();
                             ConnectedRegionsTP.Dispose();
                             SelectedRegionsTP.Dispose();
@@ -400,7 +396,7 @@ namespace DALSAREX
                         }
 
                         ReducePCBTPR.Dispose();
-                        M_SwitchMair.Dispose();
+                        PCBLineRegion.Dispose();
                         RegionthresholdTP.Dispose();
                         ConnectedRegionsTP.Dispose();
                         SelectedRegionsTP.Dispose();
@@ -519,7 +515,6 @@ namespace DALSAREX
         private void Camera_Cmb_SelectedIndexChanged(object sender, EventArgs e)
         {
             this.CAMIndex = Camera_Cmb.SelectedIndex;
-            string s = Camera_Cmb.SelectedText;
 
             switch (this.CAMIndex)
             {

@@ -33,20 +33,20 @@ namespace DALSAREX
 
                 HTuple hv_Row = null, hv_Column = null, hv_Radius = null, hv_StartPhi1 = null, hv_EndPhi1 = null, hv_PointOrder = null;
                 HTuple hv_Row1 = null, hv_Column1 = null;
-                HTuple hv_Row2 = null, hv_Column2 = null, hv_Phi2 = null, hv_Length11 = null;
+                HTuple hv_RectRow1 = null, hv_RectColumn1 = null, hv_RectRow2 = null, hv_RectColumn2 = null;
 
                 /*标准生成*/
 
                 HOperatorSet.SetDraw(hv_SetWindowHandle, "margin");
-                HObject COG_obj;
-                HOperatorSet.GenEmptyObj(out COG_obj);
-                COG_obj.Dispose();
-                MapImage(ho_SetImage, out COG_obj);
-                HOperatorSet.DispObj(COG_obj, hv_SetWindowHandle);
+                HObject ho_MapImage;
+                HOperatorSet.GenEmptyObj(out ho_MapImage);
+                ho_MapImage.Dispose();
+                MapImage(ho_SetImage, out ho_MapImage);
+                HOperatorSet.DispObj(ho_MapImage, hv_SetWindowHandle);
                 ho_PCBLineRegion.Dispose();
                 HOperatorSet.ReadRegion(out ho_PCBLineRegion, Application.StartupPath + @"\Config\" + "PCBLineRegion.reg");
                 ho_Regins.Dispose();
-                HOperatorSet.ReduceDomain(COG_obj, ho_PCBLineRegion, out ho_Regins);
+                HOperatorSet.ReduceDomain(ho_MapImage, ho_PCBLineRegion, out ho_Regins);
                 ho_Regins1.Dispose();
                 HOperatorSet.Threshold(ho_Regins, out ho_Regins1, 210, 255);
                 ho_ConnectedRegins12.Dispose();
@@ -64,15 +64,15 @@ namespace DALSAREX
                 HOperatorSet.GenContourPolygonXld(out ho_ModelContours1, hv_Row, hv_Column);
                 vs.disp_message(hv_SetWindowHandle, "请选择单个钢片", "window", 12, 12, "black", "true");
                 hWindowControl4.Focus();
-                HOperatorSet.DrawRectangle1(hv_SetWindowHandle, out hv_Row2, out hv_Column2, out hv_Phi2, out hv_Length11);
+                HOperatorSet.DrawRectangle1(hv_SetWindowHandle, out hv_RectRow1, out hv_RectColumn1, out hv_RectRow2, out hv_RectColumn2);
 
 
 
                 ho_Regins2.Dispose();
-                HOperatorSet.GenRectangle1(out ho_Regins2, hv_Row2, hv_Column2, hv_Phi2, hv_Length11);
+                HOperatorSet.GenRectangle1(out ho_Regins2, hv_RectRow1, hv_RectColumn1, hv_RectRow2, hv_RectColumn2);
 
                 ho_Regins.Dispose();
-                HOperatorSet.ReduceDomain(COG_obj, ho_Regins2, out ho_Regins);
+                HOperatorSet.ReduceDomain(ho_MapImage, ho_Regins2, out ho_Regins);
                 ho_ConnectedRegins22.Dispose();
                 HOperatorSet.Threshold(ho_Regins, out ho_ConnectedRegins22, 0, 150);
 
@@ -84,8 +84,8 @@ namespace DALSAREX
                 HOperatorSet.SelectShape(ho_SelectedRegions21, out ho_SelectedRegions1, new HTuple("area").TupleConcat("circularity"), "and",
                        new HTuple(600).TupleConcat(0.65), new HTuple(4300).TupleConcat(1));
 
-                HOperatorSet.CountObj(ho_SelectedRegions1, out HTuple angleCount);
-                if ((int)new HTuple(angleCount.TupleGreater(4)) != 0)
+                HOperatorSet.CountObj(ho_SelectedRegions1, out HTuple regionCount);
+                if ((int)new HTuple(regionCount.TupleGreater(4)) != 0)
                 {
 
                     ho_PCBLineRegion.Dispose();
@@ -103,7 +103,7 @@ namespace DALSAREX
                     ho_ModelContours.Dispose();
                     ho_ModelContours1.Dispose();
                     ho_Contours3.Dispose();
-                    COG_obj.Dispose();
+                    ho_MapImage.Dispose();
                     MessageBox.Show("请选择单个钢片！");
                     return;
                 }
@@ -130,32 +130,32 @@ namespace DALSAREX
                     hv_Column1.TupleSelect(2), hv_Row1.TupleSelect(3), hv_Column1.TupleSelect(3), out HTuple angle1);
                 HOperatorSet.TupleDeg(angle1, out HTuple degAngle);
                 HTuple absAngle = degAngle.TupleAbs();
-                HTuple centerRow1 = (hv_Column1.TupleSelect(0) + hv_Column1.TupleSelect(1)) * 0.5;
-                HTuple centerColumn1 = (hv_Row1.TupleSelect(0) + hv_Row1.TupleSelect(1)) * 0.5;
+                HTuple centerColumn1 = (hv_Column1.TupleSelect(0) + hv_Column1.TupleSelect(1)) * 0.5;
+                HTuple centerRow1 = (hv_Row1.TupleSelect(0) + hv_Row1.TupleSelect(1)) * 0.5;
                 ho_ModelContours.Dispose();
-                HOperatorSet.GenCrossContourXld(out ho_ModelContours, centerColumn1, centerRow1, 20, 0);
-                HTuple centerRow2 = (hv_Column1.TupleSelect(2) + hv_Column1.TupleSelect(3)) * 0.5;
-                HTuple centerColumn2 = (hv_Row1.TupleSelect(2) + hv_Row1.TupleSelect(3)) * 0.5;
+                HOperatorSet.GenCrossContourXld(out ho_ModelContours, centerRow1, centerColumn1, 20, 0);
+                HTuple centerColumn2 = (hv_Column1.TupleSelect(2) + hv_Column1.TupleSelect(3)) * 0.5;
+                HTuple centerRow2 = (hv_Row1.TupleSelect(2) + hv_Row1.TupleSelect(3)) * 0.5;
                 ho_ModelContours2.Dispose();
-                HOperatorSet.GenCrossContourXld(out ho_ModelContours2, centerColumn2, centerRow2, 20, 0);
+                HOperatorSet.GenCrossContourXld(out ho_ModelContours2, centerRow2, centerColumn2, 20, 0);
 
 
 
-                HTuple Row = centerRow2 - centerRow1;
-                HTuple Column = centerColumn2 - centerColumn1;
+                HTuple DeltaX = centerColumn2 - centerColumn1;
+                HTuple DeltaY = centerRow2 - centerRow1;
                 HOperatorSet.DispObj(ho_ModelContours1, hv_SetWindowHandle);
                 HOperatorSet.DispObj(ho_Contours, hv_SetWindowHandle);
 
-                Row = Row.TupleString("#.3f");
-                Column = Column.TupleString("#.3f");
+                DeltaX = DeltaX.TupleString("#.3f");
+                DeltaY = DeltaY.TupleString("#.3f");
                 absAngle = absAngle.TupleString("#.3f");
 
                 HOperatorSet.DispObj(ho_Regins2, hv_SetWindowHandle);
                 HTuple disRes1 = "U:" + absAngle;
-                HTuple disRes2 = "X:" + Row + "Y：" + Column;
+                HTuple disRes2 = "X:" + DeltaX + "Y：" + DeltaY;
 
-                vs.disp_message(hv_SetWindowHandle, disRes1, "image", centerColumn2, centerRow2, "black", "true");
-                vs.disp_message(hv_SetWindowHandle, disRes2, "image", centerColumn2 + 100, centerRow2, "black", "true");
+                vs.disp_message(hv_SetWindowHandle, disRes1, "image", centerRow2, centerColumn2, "black", "true");
+                vs.disp_message(hv_SetWindowHandle, disRes2, "image", centerRow2 + 100, centerColumn2, "black", "true");
 
                 Log("钢片参考值创建成功！");
 
@@ -174,10 +174,10 @@ namespace DALSAREX
                 ho_ModelContours.Dispose();
                 ho_ModelContours1.Dispose();
                 ho_Contours3.Dispose();
-                COG_obj.Dispose();
+                ho_MapImage.Dispose();
 
-                StandardX_Txt.Text = Row;
-                StandardY_Txt.Text = Column;
+                StandardX_Txt.Text = DeltaX;
+                StandardY_Txt.Text = DeltaY;
                 StandardU_Txt.Text = absAngle;
 
             }
