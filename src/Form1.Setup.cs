@@ -113,8 +113,8 @@ namespace DALSAREX
                 HTuple hv_Model_ID = null;
                 HTuple hv_Matrix_TMRoiRow = null;
                 HTuple hv_Matrix_TMRoiCol = null;
-                HTuple hv_Value = null;
-                HTuple hv_Content = null;
+                HTuple hv_MatchRow = null;
+                HTuple hv_MatchColumn = null;
                 HTuple hv_Area = null;
                 HTuple hv_Col = null;
                 HTuple hv_Row = null;
@@ -122,14 +122,14 @@ namespace DALSAREX
                 HTuple hv_Matrix_TMCircleRow = new HTuple();
                 HTuple hv_Matrix_TMCircleCol = new HTuple();
 
-                HTuple hv_Value_Ind = null;
+                HTuple hv_Score = null;
                 HTuple hv_HomMat2D = null;
                 HTuple hv_Matrix_TMCircleRowTrans = new HTuple();
                 HTuple hv_Matrix_TMCircleColTrans = new HTuple();
                 HObject ho_Arcs = null;
                 HTuple hv_Contour_Row = new HTuple();
                 HTuple hv_Contour_Col = new HTuple();
-                HTuple hv_Circle_Rad = new HTuple();
+                HTuple hv_ArcType = new HTuple();
                 HObject ho_Circle = null;
                 HTuple hv_Circle1_Row = null;
                 HTuple hv_Circle1_Col = null;
@@ -167,19 +167,19 @@ namespace DALSAREX
                 HOperatorSet.AreaCenter(ho_ModelRegion, out hv_Area, out hv_Row, out hv_Col);
                 HOperatorSet.FindShapeModel(ho_Selected_TestRec, hv_Model_ID, 0, 6.29,
                     (new HTuple(0.5)), 0, 0.5, "least_squares", new HTuple(4).TupleConcat(1), 0.75,
-                    out hv_Value, out hv_Content, out hv_Angle, out hv_Value_Ind);
+                    out hv_MatchRow, out hv_MatchColumn, out hv_Angle, out hv_Score);
                 HOperatorSet.ClearShapeModel(hv_Model_ID);
-                for (int j = 0; (int)j <= (int)((new HTuple(hv_Value_Ind.TupleLength())) - 1); j = (int)j + 1)
+                for (int j = 0; j <= (int)((new HTuple(hv_Score.TupleLength())) - 1); j++)
                 {
 
 
-                    HOperatorSet.VectorAngleToRigid(hv_Row, hv_Col, 0, hv_Value.TupleSelect(j), hv_Content.TupleSelect(j),
+                    HOperatorSet.VectorAngleToRigid(hv_Row, hv_Col, 0, hv_MatchRow.TupleSelect(j), hv_MatchColumn.TupleSelect(j),
                         hv_Angle.TupleSelect(j), out hv_HomMat2D);
                     HOperatorSet.AffineTransPoint2d(hv_HomMat2D, hv_Matrix_TMRoiRow, hv_Matrix_TMRoiCol,
                         out hv_Matrix_TMCircleRowTrans, out hv_Matrix_TMCircleColTrans);
                     ho_Arcs.Dispose();
                     vs.spoke(ho_Selected_TestRec, out ho_Arcs, 30, 60, 15, 1, 30, "positive", "max", hv_Matrix_TMCircleRowTrans,
-                        hv_Matrix_TMCircleColTrans, "outer", out hv_Contour_Row, out hv_Contour_Col, out hv_Circle_Rad);
+                        hv_Matrix_TMCircleColTrans, "outer", out hv_Contour_Row, out hv_Contour_Col, out hv_ArcType);
 
                     ho_Circle.Dispose();
                     pts_to_best_circle(out ho_Circle, hv_Contour_Row, hv_Contour_Col, 20, "circle", out hv_Circle1_Row,

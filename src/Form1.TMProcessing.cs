@@ -24,9 +24,9 @@ namespace DALSAREX
                         HObject ho_Circle, ho_RectCross;
 
                         HTuple hv_HomMat2D, hv_Model1;
-                        HTuple hv_PupilReferRow, hv_PupilRow;
+                        HTuple hv_LineAngle, hv_PupilRow;
                         HTuple hv_PupilColumn, hv_PupilRadius, hv_PupilArea;
-                        HTuple hv_ConStartRow, hv_ConCircleCol, hv_Row, hv_Column;
+                        HTuple hv_ConCircleRow, hv_ConCircleCol, hv_Row, hv_Column;
                         HTuple hv_Angle, hv_Score, hv_i, hv_RowMove, hv_ColumnMove;
                         HTuple hv_AngleCheck;
                         HTuple hv_RowChecked, hv_ColumnChecked;
@@ -36,11 +36,11 @@ namespace DALSAREX
                         HTuple hv_Width, hv_Height;
                         HTuple hv_UserRow, hv_UserColumn;
                         HTuple hv_CameraRow, hv_CameraColumn;
-                        HTuple hv_ImageWidth, hv_ImageHeight;
+                        HTuple hv_CenterX, hv_CenterY;
                         HTuple hv_RowMoveCalib, hv_ColumnMoveCalib;
                         HTuple hv_ModelRow, hv_ModelColumn;
                         HTuple hv_HomMat2DInvert;
-                        HTuple hv_Test2Model;
+                        HTuple hv_TestColumn;
                         // Initialize local and output iconic variables 
                         HOperatorSet.GenEmptyObj(out ho_Region2);
                         HOperatorSet.GenEmptyObj(out ho_Spoke1);
@@ -64,7 +64,7 @@ namespace DALSAREX
                         ho_Region2.Dispose();
                         HOperatorSet.ReadRegion(out ho_Region2, Application.StartupPath + @"\Config\TMTestRegion.reg");
                         HOperatorSet.ReadTuple(Application.StartupPath + @"\Config\TMCircleRoiCol.tup", out hv_ConCircleCol);
-                        HOperatorSet.ReadTuple(Application.StartupPath + @"\Config\TMCircleRoiRow.tup", out hv_ConStartRow);
+                        HOperatorSet.ReadTuple(Application.StartupPath + @"\Config\TMCircleRoiRow.tup", out hv_ConCircleRow);
                         HOperatorSet.ReduceDomain(ho_TMImage, ho_Region2, out ho_Region3);
                         HOperatorSet.AreaCenter(ho_Region1, out hv_PupilArea, out hv_PupilRow, out hv_PupilColumn);
                         HOperatorSet.FindShapeModel(ho_Region3, hv_Model1, (new HTuple(0)).TupleRad()
@@ -78,7 +78,7 @@ namespace DALSAREX
                             HOperatorSet.VectorAngleToRigid(hv_PupilRow, hv_PupilColumn, 0, hv_Row.TupleSelect(
                                 hv_i), hv_Column.TupleSelect(hv_i), hv_Angle.TupleSelect(hv_i),//模板检测匹配点
                                 out hv_HomMat2D);
-                            HOperatorSet.AffineTransPoint2d(hv_HomMat2D, hv_ConStartRow, hv_ConCircleCol, out hv_RowMoveCalib, out hv_ColumnMoveCalib);
+                            HOperatorSet.AffineTransPoint2d(hv_HomMat2D, hv_ConCircleRow, hv_ConCircleCol, out hv_RowMoveCalib, out hv_ColumnMoveCalib);
                             ho_Spoke1.Dispose();
                             vs.spoke(ho_Region3, out ho_Spoke1, 30, 60, 15, 1, 30, "positive", "max", hv_RowMoveCalib,
                                 hv_ColumnMoveCalib, "outer", out hv_RowChecked, out hv_ColumnChecked, out hv_AngleCheck);
@@ -96,39 +96,39 @@ namespace DALSAREX
                         HOperatorSet.GenContourPolygonXld(out ho_Circle, hv_ColumnMove, hv_RowMove);
                         HOperatorSet.AngleLx(hv_ColumnMove.TupleSelect(0), hv_RowMove.TupleSelect(0), hv_ColumnMove.TupleSelect(
                             1), hv_RowMove.TupleSelect(1), out hv_Angle1);
-                        HOperatorSet.TupleDeg(hv_Angle1, out hv_PupilReferRow);
-                        if ((int)(new HTuple(hv_PupilReferRow.TupleGreater(90))) != 0)
+                        HOperatorSet.TupleDeg(hv_Angle1, out hv_LineAngle);
+                        if ((int)(new HTuple(hv_LineAngle.TupleGreater(90))) != 0)
                         {
-                            hv_PupilReferRow = hv_PupilReferRow - 180;
+                            hv_LineAngle = hv_LineAngle - 180;
                         }
-                        if ((int)(new HTuple(hv_PupilReferRow.TupleLess(-90))) != 0)
+                        if ((int)(new HTuple(hv_LineAngle.TupleLess(-90))) != 0)
                         {
-                            hv_PupilReferRow = 180 + hv_PupilReferRow;
+                            hv_LineAngle = 180 + hv_LineAngle;
                         }
                         hv_UserRow = (hv_RowMove.TupleSelect(0) + hv_RowMove.TupleSelect(1)) / 2;
                         hv_UserColumn = (hv_ColumnMove.TupleSelect(0) + hv_ColumnMove.TupleSelect(1)) / 2;
                         ho_RectCross.Dispose();
                         HOperatorSet.GenCrossContourXld(out ho_RectCross, hv_UserColumn, hv_UserRow, 60, 0);
 
-                        HTuple Model_UV, ModelXYU, calib_hom2d;
+                        HTuple hv_TestRow, ModelXYU, calib_hom2d;
                         HOperatorSet.ReadTuple(Application.StartupPath + @"\Config\TMModelXYU.tup", out ModelXYU);
                         HOperatorSet.ReadTuple(Application.StartupPath + @"\Config\calibrationTM.tup", out calib_hom2d);
                         HOperatorSet.AffineTransPoint2d(calib_hom2d, ModelXYU.TupleSelect(0), ModelXYU.TupleSelect(1), out hv_ModelRow, out hv_ModelColumn);
 
-                        hv_AngleCheck = (new HTuple(hv_PupilReferRow)) - ModelXYU.TupleSelect(2);
+                        hv_AngleCheck = (new HTuple(hv_LineAngle)) - ModelXYU.TupleSelect(2);
 
                         HOperatorSet.HomMat2dIdentity(out hv_HomMat2D);
-                        hv_ImageWidth = (HTuple)(Convert.ToDouble(INIAPI.IniAPI.INIGetStringValue(Application.StartupPath + @"\Config\SYSTEM.dat", "SYSTEM", "TMXZZXX", "0")));
-                        hv_ImageHeight = (HTuple)(Convert.ToDouble(INIAPI.IniAPI.INIGetStringValue(Application.StartupPath + @"\Config\SYSTEM.dat", "SYSTEM", "TMXZZXY", "0")));
-                        HOperatorSet.HomMat2dRotate(hv_HomMat2D, hv_AngleCheck.TupleRad(), hv_ImageWidth, hv_ImageHeight,
+                        hv_CenterX = Convert.ToDouble(INIAPI.IniAPI.INIGetStringValue(Application.StartupPath + @"\Config\SYSTEM.dat", "SYSTEM", "TMXZZXX", "0"));
+                        hv_CenterY = Convert.ToDouble(INIAPI.IniAPI.INIGetStringValue(Application.StartupPath + @"\Config\SYSTEM.dat", "SYSTEM", "TMXZZXY", "0"));
+                        HOperatorSet.HomMat2dRotate(hv_HomMat2D, hv_AngleCheck.TupleRad(), hv_CenterX, hv_CenterY,
                             out hv_HomMat2DInvert);
                         HOperatorSet.AffineTransPoint2d(hv_HomMat2DInvert, hv_UserRow, hv_UserColumn,
                             out hv_CameraRow,
                             out hv_CameraColumn);
-                        HOperatorSet.AffineTransPoint2d(calib_hom2d, hv_CameraRow, hv_CameraColumn, out Model_UV, out hv_Test2Model);
+                        HOperatorSet.AffineTransPoint2d(calib_hom2d, hv_CameraRow, hv_CameraColumn, out hv_TestRow, out hv_TestColumn);
 
-                        HTuple row_move = Model_UV - hv_ModelRow;
-                        HTuple column_move = hv_Test2Model - hv_ModelColumn;
+                        HTuple row_move = hv_TestRow - hv_ModelRow;
+                        HTuple column_move = hv_TestColumn - hv_ModelColumn;
 
                         row_move = row_move.TupleString("#.3f");
                         column_move = column_move.TupleString("#.3f");
@@ -136,10 +136,9 @@ namespace DALSAREX
                         HOperatorSet.DispObj(ho_RectCross, hv_TMWindowHandle);
                         HOperatorSet.DispObj(ho_Circle, hv_TMWindowHandle);
 
-                        String lspData;
-                        lspData = "CMD;" + row_move + ";" + column_move + ";" + hv_AngleCheck + "\r\n";
-                        ycSenddata(lspData, 0);
-                        Log("发送贴膜检测结果：" + lspData);
+                        string strSendData = "CMD;" + row_move + ";" + column_move + ";" + hv_AngleCheck + "\r\n";
+                        ycSenddata(strSendData, 0);
+                        Log("发送贴膜检测结果：" + strSendData);
 
                         ho_Region2.Dispose();
                         ho_Spoke1.Dispose();
