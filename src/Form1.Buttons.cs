@@ -284,22 +284,21 @@ namespace DALSAREX
                     HOperatorSet.GenEmptyObj(out HObject ho_CenterCross);
                     HOperatorSet.GenEmptyObj(out HObject spoke_out);
                     HOperatorSet.GenEmptyObj(out HObject spoke_out1);
-                    HOperatorSet.GenEmptyObj(out HObject Circle1_X_r);
-                    HOperatorSet.GenEmptyObj(out HObject Circle2_X_r);
-                    HOperatorSet.GenEmptyObj(out HObject ho_CircleCenter39_Image);
+                    HOperatorSet.GenEmptyObj(out HObject ho_SmallCircle);
+                    HOperatorSet.GenEmptyObj(out HObject ho_BigFitCircle);
+                    HOperatorSet.GenEmptyObj(out HObject ho_BigCircle);
                     HTuple hv_Area = null, hv_SmallRow = null, hv_SmallColumn = null, hv_VectorAngle2Rigid = null;
-                    HTuple hv_Tuple_k = null;
-                    HTuple hv_Points_Y = new HTuple(), hv_Number = new HTuple();
+                    HTuple hv_ModelXYU = new HTuple(), hv_Number = new HTuple();
                     HTuple hv_MessageStr = new HTuple(), hv_Message = new HTuple();
                     #endregion
 
                     #region 线路拍照
-                    String wait_m = Application.StartupPath + "\\Config\\";
+                    String ConfigPath = Application.StartupPath + "\\Config\\";
 
                     GrabOne();
                     HOperatorSet.SetDraw(hv_SetWindowHandle, "margin");
                     ho_Region.Dispose() ;
-                    HTuple minGray=(HTuple)Convert.ToDouble(GPMinGray_Txt.Text);
+                    HTuple minGray=Convert.ToDouble(GPMinGray_Txt.Text);
                     HOperatorSet.Threshold(ho_SetImage, out ho_Region, minGray, 255);
                     ho_Regions.Dispose();
                     HOperatorSet.Connection(ho_Region, out ho_Regions);
@@ -311,17 +310,16 @@ namespace DALSAREX
                         "false", "column");
                     HOperatorSet.CountObj(ho_SortedRegions, out HTuple SelectedCount);
                     hv_MessageStr = new HTuple();
-                    HOperatorSet.ReadTuple((HTuple)(wait_m + "CircleColumns.tup"), out HTuple CircleColumns);
-                    HOperatorSet.ReadTuple((HTuple)(wait_m + "CircleRows.tup"), out HTuple CircleRows);
-                    HOperatorSet.ReadTuple((HTuple)(wait_m + "SmallCirleCol.tup"), out HTuple SmallCirleCol);
-                    HOperatorSet.ReadTuple((HTuple)(wait_m + "SmallCirleRow.tup"), out HTuple SmallCirleRow);
-                    HOperatorSet.ReadTuple((HTuple)(wait_m + "BigCirleCol.tup"), out HTuple BigCirleCol);
-                    HOperatorSet.ReadTuple((HTuple)(wait_m + "BigCirleRow.tup"), out HTuple BigCirleRow);
+                    HOperatorSet.ReadTuple(ConfigPath + "CircleColumns.tup", out HTuple CircleColumns);
+                    HOperatorSet.ReadTuple(ConfigPath + "CircleRows.tup", out HTuple CircleRows);
+                    HOperatorSet.ReadTuple(ConfigPath + "SmallCirleCol.tup", out HTuple SmallCirleCol);
+                    HOperatorSet.ReadTuple(ConfigPath + "SmallCirleRow.tup", out HTuple SmallCirleRow);
+                    HOperatorSet.ReadTuple(ConfigPath + "BigCirleCol.tup", out HTuple BigCirleCol);
+                    HOperatorSet.ReadTuple(ConfigPath + "BigCirleRow.tup", out HTuple BigCirleRow);
 
-                    hv_Tuple_k = SelectedCount;
-                    for (hv_Number = 1; (int)hv_Number <= (int)hv_Tuple_k; hv_Number = (int)hv_Number + 1)
+                    for (hv_Number = 1; (int)hv_Number <= (int)SelectedCount; hv_Number = (int)hv_Number + 1)
                     {
-                        hv_Points_Y = new HTuple();
+                        hv_ModelXYU = new HTuple();
                         ho_ObjectSelected.Dispose();
                         HOperatorSet.SelectObj(ho_SortedRegions, out ho_ObjectSelected, hv_Number);
                         ho_RegionFillUp.Dispose();
@@ -346,11 +344,11 @@ namespace DALSAREX
                         spoke_out.Dispose();
                         vs.spoke(ho_SetImage, out spoke_out, new HTuple(30), new HTuple(30),
                     new HTuple(15), new HTuple(1), new HTuple(20), "all", "max", qx, qy, "inner",
-                    out HTuple spoke_dark_2_pointrows, out HTuple spoke_dark_2_pointcols, out HTuple spoke_dark_2_pointgray);
-                        Circle1_X_r.Dispose();
-                        pts_to_best_circle(out Circle1_X_r, spoke_dark_2_pointrows, spoke_dark_2_pointcols, new HTuple(13), "circle", out HTuple CenterRow, out HTuple CenterCol, out HTuple CenterR);
+                    out HTuple hv_SpokeRows, out HTuple hv_SpokeCols, out HTuple hv_ArcType);
+                        ho_SmallCircle.Dispose();
+                        pts_to_best_circle(out ho_SmallCircle, hv_SpokeRows, hv_SpokeCols, new HTuple(13), "circle", out HTuple CenterRow, out HTuple CenterCol, out HTuple CenterR);
                         
-                        HOperatorSet.DispObj(Circle1_X_r, hv_SetWindowHandle);
+                        HOperatorSet.DispObj(ho_SmallCircle, hv_SetWindowHandle);
                         ho_SelectedRegions2.Dispose();
                         HOperatorSet.SelectShape(ho_ConnectedRegions1, out ho_SelectedRegions2, new HTuple("area").TupleConcat(
                                     "circularity"), "and", new HTuple(5500).TupleConcat(0.5), new HTuple(10000).TupleConcat(
@@ -367,13 +365,13 @@ namespace DALSAREX
                         spoke_out1.Dispose();
                         vs.spoke(ho_SetImage, out spoke_out1, new HTuple(30), new HTuple(30),
                     new HTuple(15), new HTuple(1), new HTuple(20), "all", "max", qx, qy, "inner",
-                    out spoke_dark_2_pointrows, out spoke_dark_2_pointcols, out spoke_dark_2_pointgray);
-                        Circle2_X_r.Dispose();
-                        pts_to_best_circle(out Circle2_X_r, spoke_dark_2_pointrows, spoke_dark_2_pointcols, new HTuple(13), "circle", out HTuple CenterRow2, out HTuple CenterCol2, out HTuple CenterR2);
+                    out hv_SpokeRows, out hv_SpokeCols, out hv_ArcType);
+                        ho_BigFitCircle.Dispose();
+                        pts_to_best_circle(out ho_BigFitCircle, hv_SpokeRows, hv_SpokeCols, new HTuple(13), "circle", out HTuple CenterRow2, out HTuple CenterCol2, out HTuple CenterR2);
 
-                        ho_CircleCenter39_Image.Dispose();
-                        HOperatorSet.GenCircle(out ho_CircleCenter39_Image, CenterRow2, CenterCol2, CenterR2);
-                        HOperatorSet.DispObj(ho_CircleCenter39_Image, hv_SetWindowHandle);
+                        ho_BigCircle.Dispose();
+                        HOperatorSet.GenCircle(out ho_BigCircle, CenterRow2, CenterCol2, CenterR2);
+                        HOperatorSet.DispObj(ho_BigCircle, hv_SetWindowHandle);
 
                         HTuple angle = new HTuple();
                         ho_ContCircle1.Dispose();
@@ -386,28 +384,28 @@ namespace DALSAREX
                         HTuple center_col= (CenterCol + CenterCol2) / 2;
                         HTuple center_row = (CenterRow + CenterRow2) / 2;
                         ho_CenterCross.Dispose();
-                        HOperatorSet.TupleConcat(center_col, center_row, out hv_Points_Y);
-                        HOperatorSet.TupleConcat(hv_Points_Y, angle, out hv_Points_Y);
+                        HOperatorSet.TupleConcat(center_col, center_row, out hv_ModelXYU);
+                        HOperatorSet.TupleConcat(hv_ModelXYU, angle, out hv_ModelXYU);
                         String path = "";
                         switch (GPRowM)
                         {
                             case 0:
-                                path = (string)(wait_m+"GP1RModeXYU" + hv_Number + ".tup");
+                                path = ConfigPath+"GP1RModeXYU" + hv_Number + ".tup";
                                 break;
                             case 1:
-                                path = (string)(wait_m + "GP2RModeXYU" + hv_Number + ".tup");
+                                path = ConfigPath + "GP2RModeXYU" + hv_Number + ".tup";
                                 break;
                             case 2:
-                                path = (string)(wait_m + "GP3RModeXYU" + hv_Number + ".tup");
+                                path = ConfigPath + "GP3RModeXYU" + hv_Number + ".tup";
                                 break;
                             case 3:
-                                path = (string)(wait_m + "GP4RModeXYU" + hv_Number + ".tup");
+                                path = ConfigPath + "GP4RModeXYU" + hv_Number + ".tup";
                                 break;
                             case 4:
-                                path = (string)(wait_m + "GP5RModeXYU" + hv_Number + ".tup");
+                                path = ConfigPath + "GP5RModeXYU" + hv_Number + ".tup";
                                 break;
                         }
-                        HOperatorSet.WriteTuple(hv_Points_Y, path);
+                        HOperatorSet.WriteTuple(hv_ModelXYU, path);
 
                         ho_CenterCross.Dispose();
                         HOperatorSet.GenCrossContourXld(out ho_CenterCross, center_row,
@@ -415,7 +413,7 @@ namespace DALSAREX
 
                         HOperatorSet.DispObj(ho_ContCircle1, hv_SetWindowHandle);
                         HOperatorSet.DispObj(ho_CenterCross, hv_SetWindowHandle);
-                        hv_Message = "吸嘴" + hv_Number + "对应的模板中心为" +"X:"+ hv_Points_Y.TupleSelect(0) + "Y:" + hv_Points_Y.TupleSelect(1)+"U:"+hv_Points_Y.TupleSelect(2);
+                        hv_Message = "吸嘴" + hv_Number + "对应的模板中心为" +"X:"+ hv_ModelXYU.TupleSelect(0) + "Y:" + hv_ModelXYU.TupleSelect(1)+"U:"+hv_ModelXYU.TupleSelect(2);
                         HOperatorSet.TupleConcat(hv_MessageStr, hv_Message, out hv_MessageStr);
                     }
                     vs.disp_message(hv_SetWindowHandle, hv_MessageStr, "window", 20, 20, "red", "true");
@@ -433,10 +431,10 @@ namespace DALSAREX
                     ho_CenterCross.Dispose();
                     ho_SelectedRegions2.Dispose();
                     spoke_out1.Dispose();
-                    Circle2_X_r.Dispose();
-                    ho_CircleCenter39_Image.Dispose();
+                    ho_BigFitCircle.Dispose();
+                    ho_BigCircle.Dispose();
                     spoke_out.Dispose();
-                    Circle1_X_r.Dispose();
+                    ho_SmallCircle.Dispose();
                     #endregion
                 } catch {
                     MessageBox.Show("创建模板参数失败！");

@@ -23,20 +23,20 @@ namespace DALSAREX
                         Log("接收钢片检测命令！");
 
                         HObject ho_Region, ho_ConnectedRegions, ho_SelectedRegions, ho_SortedRegions;
-                        HObject ho_ObjectSelected, ho_RegionsFall, ho_JTRegions, ho_ConnectedRegions3;
+                        HObject ho_ObjectSelected, ho_RegionFillUp, ho_JTRegions, ho_ConnectedRegions3;
                         HObject ho_SelectedRegions3, ho_SelectedRegions4, ho_ImageReduced, ho_RegionUnion;
                         HObject ho_RegionDifference, ho_RegionOpening, ho_LinkXLD, ho_CrossContour, ho_Contours;
                         HObject ho_SmallCircleXld, ho_SmallCircle, ho_BigCircleXld, ho_fit_circle, ho_BigCircle;
 
                         // Local control variables 
-                        HTuple hv_GPMinGray = null, hv_GPProduct = null, hv_ImageWidth = null, hv_ImageHight = null;
-                        HTuple hv_NumRegionsFall = null, hv_i = null;
+                        HTuple hv_GPMinGray = null, hv_CalibHomMat2D = null, hv_ImageWidth = null, hv_ImageHeight = null;
+                        HTuple hv_NumRegions = null, hv_i = null;
                         HTuple hv_CircleColumns = null, hv_CircleRows = null;
                         HTuple hv_SmallCircleCols = null, hv_SmallCircleRows = null;
                         HTuple hv_BigCircleCols = null, hv_BigCircleRows = null;
                         HTuple hv_Area = new HTuple(), hv_Row = new HTuple(), hv_Column = new HTuple();
-                        HTuple hv_HomMat2DIdentity = new HTuple();
-                        HTuple hv_CharOuterRow = new HTuple(), hv_CharOuterColumn = new HTuple();
+                        HTuple hv_HomMat2DSmall = new HTuple();
+                        HTuple hv_SmallOuterRow = new HTuple(), hv_SmallOuterColumn = new HTuple();
                         HTuple hv_Pt2RowM = new HTuple(), hv_Pt2ColumnM = new HTuple(), hv_MsgAngles = new HTuple();
                         HTuple hv_SmallRow = new HTuple(), hv_SmallColumn = new HTuple(), hv_SmallRadius = new HTuple();
                         HTuple hv_Area2 = new HTuple(), hv_Row2 = new HTuple(), hv_Column2 = new HTuple();
@@ -63,7 +63,7 @@ namespace DALSAREX
                         HOperatorSet.GenEmptyObj(out ho_SelectedRegions);
                         HOperatorSet.GenEmptyObj(out ho_SortedRegions);
                         HOperatorSet.GenEmptyObj(out ho_ObjectSelected);
-                        HOperatorSet.GenEmptyObj(out ho_RegionsFall);
+                        HOperatorSet.GenEmptyObj(out ho_RegionFillUp);
                         HOperatorSet.GenEmptyObj(out ho_JTRegions);
                         HOperatorSet.GenEmptyObj(out ho_ConnectedRegions3);
                         HOperatorSet.GenEmptyObj(out ho_SelectedRegions3);
@@ -83,8 +83,8 @@ namespace DALSAREX
 
                         ho_GPImage.Dispose();
                         HOperatorSet.GrabImage(out ho_GPImage, hv_GPAcqHandle);
-                        HOperatorSet.GetImageSize(ho_GPImage, out hv_ImageWidth, out hv_ImageHight);
-                        HOperatorSet.SetPart(hv_GPWindowHandle, 0, 0, hv_ImageHight - 1, hv_ImageWidth - 1);
+                        HOperatorSet.GetImageSize(ho_GPImage, out hv_ImageWidth, out hv_ImageHeight);
+                        HOperatorSet.SetPart(hv_GPWindowHandle, 0, 0, hv_ImageHeight - 1, hv_ImageWidth - 1);
                         HOperatorSet.DispObj(ho_GPImage, hv_GPWindowHandle);
                         ho_Region.Dispose();
                         hv_GPMinGray = System.Convert.ToDouble(GPMinGray_Txt.Text);
@@ -95,12 +95,12 @@ namespace DALSAREX
                         HOperatorSet.SelectShape(ho_ConnectedRegions, out ho_SelectedRegions, "area", "and", 280000, 350000);
                         ho_SortedRegions.Dispose();
                         HOperatorSet.SortRegion(ho_SelectedRegions, out ho_SortedRegions, "lower_right", "false", "column");
-                        HOperatorSet.CountObj(ho_SortedRegions, out hv_NumRegionsFall);
+                        HOperatorSet.CountObj(ho_SortedRegions, out hv_NumRegions);
                         HTuple hv_Messages = new HTuple(), XReg = new HTuple(), YReg = new HTuple(), UReg = new HTuple();
                         string CurrentPath = Application.StartupPath;
                         string Path = CurrentPath + @"\Config";
-                        string ProductCalibrationFileFalse = Path + @"\" + "calibrationGP.tup";
-                        string MacheCFG = Path + @"\" + "SYSTEM.dat";
+                        string CalibrationFile = Path + @"\" + "calibrationGP.tup";
+                        string ConfigFile = Path + @"\" + "SYSTEM.dat";
                         HOperatorSet.ReadTuple(Path + @"\CircleColumns.tup", out hv_CircleColumns);
                         HOperatorSet.ReadTuple(Path + @"\CircleRows.tup", out hv_CircleRows);
                         HOperatorSet.ReadTuple(Path + @"\SmallCirleCol.tup", out hv_SmallCircleCols);
@@ -110,14 +110,14 @@ namespace DALSAREX
 
 
                         hv_i = 1;
-                        while ((int)(hv_i) <= (int)(hv_NumRegionsFall))
+                        while ((int)(hv_i) <= (int)(hv_NumRegions))
                         {
                             ho_ObjectSelected.Dispose();
                             HOperatorSet.SelectObj(ho_SortedRegions, out ho_ObjectSelected, hv_i);
-                            ho_RegionsFall.Dispose();
-                            HOperatorSet.FillUp(ho_ObjectSelected, out ho_RegionsFall);
+                            ho_RegionFillUp.Dispose();
+                            HOperatorSet.FillUp(ho_ObjectSelected, out ho_RegionFillUp);
                             ho_JTRegions.Dispose();
-                            HOperatorSet.Difference(ho_RegionsFall, ho_SelectedRegions, out ho_JTRegions);
+                            HOperatorSet.Difference(ho_RegionFillUp, ho_SelectedRegions, out ho_JTRegions);
                             ho_ConnectedRegions3.Dispose();
                             HOperatorSet.Connection(ho_JTRegions, out ho_ConnectedRegions3);
                             ho_SelectedRegions3.Dispose();
@@ -125,11 +125,11 @@ namespace DALSAREX
                                 "and", new HTuple(2500).TupleConcat(0.5), new HTuple(5300).TupleConcat(1.0));
                             HOperatorSet.AreaCenter(ho_SelectedRegions3, out hv_Area, out hv_Row, out hv_Column);
                             HOperatorSet.VectorAngleToRigid(hv_CircleRows.TupleSelect(0), hv_CircleColumns.TupleSelect(0), 0,
-                                hv_Row, hv_Column, 0, out hv_HomMat2DIdentity);
-                            HOperatorSet.AffineTransPoint2d(hv_HomMat2DIdentity, hv_SmallCircleRows, hv_SmallCircleCols, out hv_CharOuterRow, out hv_CharOuterColumn);
+                                hv_Row, hv_Column, 0, out hv_HomMat2DSmall);
+                            HOperatorSet.AffineTransPoint2d(hv_HomMat2DSmall, hv_SmallCircleRows, hv_SmallCircleCols, out hv_SmallOuterRow, out hv_SmallOuterColumn);
                             ho_SmallCircleXld.Dispose();
-                            vs.spoke(ho_GPImage, out ho_SmallCircleXld, 30, 30, 15, 1, 20, "all", "max", hv_CharOuterRow,
-                                hv_CharOuterColumn, "inner", out hv_Pt2RowM, out hv_Pt2ColumnM, out hv_MsgAngles);
+                            vs.spoke(ho_GPImage, out ho_SmallCircleXld, 30, 30, 15, 1, 20, "all", "max", hv_SmallOuterRow,
+                                hv_SmallOuterColumn, "inner", out hv_Pt2RowM, out hv_Pt2ColumnM, out hv_MsgAngles);
                             ho_SmallCircle.Dispose();
                             pts_to_best_circle(out ho_SmallCircle, hv_Pt2RowM, hv_Pt2ColumnM, 20, "circle", out hv_SmallRow, out hv_SmallColumn, out hv_SmallRadius);
 
@@ -184,16 +184,16 @@ namespace DALSAREX
                             }
                             HOperatorSet.HomMat2dIdentity(out hv_HomMat2DIdentity1);
 
-                            hv_CameraZZX = System.Convert.ToDouble(INIAPI.IniAPI.INIGetStringValue(MacheCFG, "SYSTEM", "GPXZZXX", "0"));
-                            hv_CameraZZY = System.Convert.ToDouble(INIAPI.IniAPI.INIGetStringValue(MacheCFG, "SYSTEM", "GPXZZXY", "0"));
+                            hv_CameraZZX = System.Convert.ToDouble(INIAPI.IniAPI.INIGetStringValue(ConfigFile, "SYSTEM", "GPXZZXX", "0"));
+                            hv_CameraZZY = System.Convert.ToDouble(INIAPI.IniAPI.INIGetStringValue(ConfigFile, "SYSTEM", "GPXZZXY", "0"));
 
                             HOperatorSet.HomMat2dRotate(hv_HomMat2DIdentity1, hv_SepU.TupleRad(), hv_CameraZZX, hv_CameraZZY,
                                 out hv_HomMat2DRotate);
                             HOperatorSet.AffineTransPoint2d(hv_HomMat2DRotate, hv_MsgCenterX2, hv_MsgCenterY2, out hv_Pt2RowA, out hv_Pt2ColumnA);
 
-                            HOperatorSet.ReadTuple(ProductCalibrationFileFalse, out hv_GPProduct);
-                            HOperatorSet.AffineTransPoint2d(hv_GPProduct, hv_Pt2RowA, hv_Pt2ColumnA, out hv_Pt2RowB, out hv_Pt2ColumnB);
-                            HOperatorSet.AffineTransPoint2d(hv_GPProduct, hv_ParameterU.TupleSelect(0), hv_ParameterU.TupleSelect(1), out hv_Pt2RowC, out hv_Pt2ColumnC);
+                            HOperatorSet.ReadTuple(CalibrationFile, out hv_CalibHomMat2D);
+                            HOperatorSet.AffineTransPoint2d(hv_CalibHomMat2D, hv_Pt2RowA, hv_Pt2ColumnA, out hv_Pt2RowB, out hv_Pt2ColumnB);
+                            HOperatorSet.AffineTransPoint2d(hv_CalibHomMat2D, hv_ParameterU.TupleSelect(0), hv_ParameterU.TupleSelect(1), out hv_Pt2RowC, out hv_Pt2ColumnC);
                             hv_MoveX = hv_Pt2RowB - hv_Pt2RowC;
                             hv_MoveY = hv_Pt2ColumnB - hv_Pt2ColumnC;
                             ho_CrossContour.Dispose();
@@ -276,7 +276,7 @@ namespace DALSAREX
                             ho_SelectedRegions.Dispose();
                             ho_SortedRegions.Dispose();
                             ho_ObjectSelected.Dispose();
-                            ho_RegionsFall.Dispose();
+                            ho_RegionFillUp.Dispose();
                             ho_JTRegions.Dispose();
                             ho_ConnectedRegions3.Dispose();
                             ho_SelectedRegions3.Dispose();
@@ -308,7 +308,7 @@ namespace DALSAREX
                             ho_SelectedRegions.Dispose();
                             ho_SortedRegions.Dispose();
                             ho_ObjectSelected.Dispose();
-                            ho_RegionsFall.Dispose();
+                            ho_RegionFillUp.Dispose();
                             ho_JTRegions.Dispose();
                             ho_ConnectedRegions3.Dispose();
                             ho_SelectedRegions3.Dispose();
