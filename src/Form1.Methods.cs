@@ -76,9 +76,6 @@ namespace DALSAREX
         {
             if (!this.InvokeRequired)
             {
-                foreach (var client in m_TCPSeverAutoScara1.ClientList)
-                {
-                }
                 Currentclient1 = null;
             }
             else
@@ -96,9 +93,6 @@ namespace DALSAREX
         {
             if (!this.InvokeRequired)
             {
-                foreach (var client in m_TCPSeverAutoScara2.ClientList)
-                {
-                }
                 Currentclient2 = null;
             }
             else
@@ -116,9 +110,6 @@ namespace DALSAREX
         {
             if (!this.InvokeRequired)
             {
-                foreach (var client in m_TCPSeverAutoScara3.ClientList)
-                {
-                }
                 Currentclient3 = null;
             }
             else
@@ -138,10 +129,6 @@ namespace DALSAREX
 
             if (!this.InvokeRequired)
             {
-                foreach (var client in m_TCPSeverAutoScara1.ClientList)
-                {
-                }
-                string ipport = _tcpclient.Client.RemoteEndPoint.ToString();
                 Currentclient1 = _tcpclient;
             }
             else
@@ -161,10 +148,6 @@ namespace DALSAREX
 
             if (!this.InvokeRequired)
             {
-                foreach (var client in m_TCPSeverAutoScara2.ClientList)
-                {
-                }
-                string ipport = _tcpclient.Client.RemoteEndPoint.ToString();
                 Currentclient2 = _tcpclient;
             }
             else
@@ -184,10 +167,6 @@ namespace DALSAREX
 
             if (!this.InvokeRequired)
             {
-                foreach (var client in m_TCPSeverAutoScara3.ClientList)
-                {
-                }
-                string ipport = _tcpclient.Client.RemoteEndPoint.ToString();
                 Currentclient3 = _tcpclient;
             }
             else
