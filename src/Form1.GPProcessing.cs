@@ -37,12 +37,12 @@ namespace DALSAREX
                         HTuple hv_Area = new HTuple(), hv_Row = new HTuple(), hv_Column = new HTuple();
                         HTuple hv_HomMat2DSmall = new HTuple();
                         HTuple hv_SmallOuterRow = new HTuple(), hv_SmallOuterColumn = new HTuple();
-                        HTuple hv_Pt2RowM = new HTuple(), hv_Pt2ColumnM = new HTuple(), hv_MsgAngles = new HTuple();
+                        HTuple hv_Pt2RowM = new HTuple(), hv_Pt2ColumnM = new HTuple(), hv_SmallArcType = new HTuple();
                         HTuple hv_SmallRow = new HTuple(), hv_SmallColumn = new HTuple(), hv_SmallRadius = new HTuple();
                         HTuple hv_Area2 = new HTuple(), hv_Row2 = new HTuple(), hv_Column2 = new HTuple();
                         HTuple hv_HomMat2DBig = new HTuple();
                         HTuple hv_BigOuterRow = new HTuple(), hv_BigOuterColumn = new HTuple();
-                        HTuple hv_BigPtRows = new HTuple(), hv_BigPtColumns = new HTuple(), hv_BigMsgAngles = new HTuple();
+                        HTuple hv_BigPtRows = new HTuple(), hv_BigPtColumns = new HTuple(), hv_BigArcType = new HTuple();
                         HTuple hv_BigRow = new HTuple(), hv_BigColumn = new HTuple(), hv_BigRadius = new HTuple();
                         HTuple hv_AngleRad = new HTuple(), hv_AngleDeg = new HTuple();
                         HTuple hv_Name = new HTuple(), hv_ParameterU = new HTuple();
@@ -129,7 +129,7 @@ namespace DALSAREX
                             HOperatorSet.AffineTransPoint2d(hv_HomMat2DSmall, hv_SmallCircleRows, hv_SmallCircleCols, out hv_SmallOuterRow, out hv_SmallOuterColumn);
                             ho_SmallCircleXld.Dispose();
                             vs.spoke(ho_GPImage, out ho_SmallCircleXld, 30, 30, 15, 1, 20, "all", "max", hv_SmallOuterRow,
-                                hv_SmallOuterColumn, "inner", out hv_Pt2RowM, out hv_Pt2ColumnM, out hv_MsgAngles);
+                                hv_SmallOuterColumn, "inner", out hv_Pt2RowM, out hv_Pt2ColumnM, out hv_SmallArcType);
                             ho_SmallCircle.Dispose();
                             pts_to_best_circle(out ho_SmallCircle, hv_Pt2RowM, hv_Pt2ColumnM, 20, "circle", out hv_SmallRow, out hv_SmallColumn, out hv_SmallRadius);
 
@@ -143,7 +143,7 @@ namespace DALSAREX
                             HOperatorSet.AffineTransPoint2d(hv_HomMat2DBig, hv_BigCircleRows, hv_BigCircleCols, out hv_BigOuterRow, out hv_BigOuterColumn);
                             ho_BigCircleXld.Dispose();
                             vs.spoke(ho_GPImage, out ho_BigCircleXld, 30, 30, 15, 1, 20, "all", "max", hv_BigOuterRow,
-                                hv_BigOuterColumn, "inner", out hv_BigPtRows, out hv_BigPtColumns, out hv_BigMsgAngles);
+                                hv_BigOuterColumn, "inner", out hv_BigPtRows, out hv_BigPtColumns, out hv_BigArcType);
 
                             ho_fit_circle.Dispose();
                             pts_to_best_circle(out ho_fit_circle, hv_BigPtRows, hv_BigPtColumns, 20, "circle", out hv_BigRow, out hv_BigColumn, out hv_BigRadius);

@@ -28,7 +28,7 @@ namespace DALSAREX
                         HTuple hv_PupilColumn, hv_PupilRadius, hv_PupilArea;
                         HTuple hv_ConCircleRow, hv_ConCircleCol, hv_Row, hv_Column;
                         HTuple hv_Angle, hv_Score, hv_i, hv_RowMove, hv_ColumnMove;
-                        HTuple hv_AngleCheck;
+                        HTuple hv_AngleCheck, hv_ArcType;
                         HTuple hv_RowChecked, hv_ColumnChecked;
                         HTuple hv_Angle1;
                         HTuple hv_PupilCenterRow;
@@ -81,7 +81,8 @@ namespace DALSAREX
                             HOperatorSet.AffineTransPoint2d(hv_HomMat2D, hv_ConCircleRow, hv_ConCircleCol, out hv_RowMoveCalib, out hv_ColumnMoveCalib);
                             ho_Spoke1.Dispose();
                             vs.spoke(ho_Region3, out ho_Spoke1, 30, 60, 15, 1, 30, "positive", "max", hv_RowMoveCalib,
-                                hv_ColumnMoveCalib, "outer", out hv_RowChecked, out hv_ColumnChecked, out hv_AngleCheck);
+                                hv_ColumnMoveCalib, "outer", out hv_RowChecked, out hv_ColumnChecked, out hv_ArcType);
+
                             ho_Spoke2.Dispose();
                             pts_to_best_circle(out ho_Spoke2, hv_RowChecked, hv_ColumnChecked, 20, "circle", out hv_PupilCenterRow,
                                 out hv_PupilCenterColumn, out hv_PupilRadius);
